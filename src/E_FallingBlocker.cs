@@ -1,0 +1,21 @@
+using UnityEngine;
+using SYLELIX;
+using Spine.Unity;
+
+/// <summary>
+/// Holds no behaviour; Start and Update are empty.
+/// </summary>
+public class E_FallingBlocker : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+}

@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using BR;
+using SYLELIX;
+using UnityEngine;
+
+public class E_HandChain : MonoBehaviour
+{
+	public int count = 1;
+	public bool reverse;
+	public HandDirection direction;
+
+	private float gap = 0.125f;
+	
+	[SerializeField] [HideInInspector] List<BR_Enemy> enemies = new List<BR_Enemy>();
+	
+	/// <summary>
+	/// Adds or removes children to match count, then lays them out and staggers their disappear
+	/// delays.
+	/// </summary>
+	public void Calibrate()
+	{
+		var pre = Resources.Load<BR_Enemy>("Enemy/BaseEnemy");
+		
+		enemies = new List<BR_Enemy>(GetComponentsInChildren<BR_Enemy>());
+		
+		if (enemies.Count != count)
+		{
+			while (enemies.Count > count)
+				DestroyImmediate(enemies.RemoveLast().gameObject);
+
+			while (enemies.Count < count)
+			{
+				var pb = Instantiate(pre);
+				
+				enemies.Add(pb);
+				pb.transform.ReparentAndReset(transform);
+				pb.name = enemies.Count.ToString();
+			}
+		}
+		
+		enemies.RemoveDestroyedObjects();
+
+		for (int i = 0; i < enemies.Count; i++)
+		{
+			var o = enemies[i];
+
+			// The last hand vanishes first: delay is 0.45 s per position from the end.
+			o.gameObject.GetOrAddComponent<E_Invisible>().delay = (enemies.Count - i - 1) * 0.45f;
+			
+			switch (direction)
+			{
+				case HandDirection.Horizontal:
+					// Horizontal hands step by gap times WIDTH from the left edge; reverse mirrors
+					// them to the right.
+					var num = (-E_Behaviour.WIDTH / 2 + (i * gap * E_Behaviour.WIDTH)) * (reverse ? -1 : 1);
+					o.transform.localPosition = new Vector3(num, 0, 0);
+					break;
+
+				case HandDirection.Vertical:
+					var x = -E_Behaviour.WIDTH / 2 * (reverse ? -1 : 1);
+					// Vertical hands are centred on y 0, e.g. count 2 gives offsets of plus and
+					// minus half a step.
+					var y = (count / 2f - (i+ 0.5f)) * gap * E_Behaviour.WIDTH;
+					o.transform.localPosition = new Vector3(x, y, 0);
+					break;
+			}
+		}
+	}
+
+	void OnDrawGizmos()
+	{
+		if (!Application.isPlaying)
+		{
+			Calibrate();
+		}
+	}
+}
