@@ -136,7 +136,7 @@ public class BR_Game_Difficulty : MonoBehaviour
             var sections = SingletonMono<BR_ObstacleManager>.Instance.sectionsByCoin;
 
             section = SingletonMono<BR_ObstacleManager>.Instance.Spawn(
-                PYUtil.GetRandom(Util.Take(sections, 5, 0))
+                PYUtil.GetRandom(Take(sections, 5, 0))
             );
         }
         else if (m_isSpawningFood)
@@ -151,7 +151,7 @@ public class BR_Game_Difficulty : MonoBehaviour
             var sections = SingletonMono<BR_ObstacleManager>.Instance.sectionsByFood;
 
             section = SingletonMono<BR_ObstacleManager>.Instance.Spawn(
-                PYUtil.GetRandom(Util.Take(sections, 5, 0))
+                PYUtil.GetRandom(Take(sections, 5, 0))
             );
         }
         else

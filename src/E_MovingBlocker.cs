@@ -1,5 +1,6 @@
 using DG.Tweening;
 using UnityEngine;
+using SYLELIX;
 
 public class E_MovingBlocker : E_Behaviour
 {

@@ -499,7 +499,7 @@ namespace SYLELIX
                     if (source.time >= source.clip.length - fadeDuration)
                         break;
                 }
-                yield return CoroutineHelper.Wait(0.05f);
+                yield return CoroutineManager.Wait(0.05f);
             }
             // Reached also when the source was destroyed; fadeTo then just calls nothing and
             // returns.
@@ -533,7 +533,7 @@ namespace SYLELIX
                         if (source == null) break;
                         time -= dt;
                         source.volume += rate;
-                        yield return CoroutineHelper.Wait(dt);
+                        yield return CoroutineManager.Wait(dt);
                     }
                 }
 

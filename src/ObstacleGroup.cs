@@ -1,0 +1,6 @@
+/// <summary>
+/// A layout group of obstacles; all of its behaviour comes from ItemGroup.
+/// </summary>
+public class ObstacleGroup : ItemGroup
+{
+}

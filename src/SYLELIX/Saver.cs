@@ -1,0 +1,62 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+
+namespace SYLELIX
+{
+	/// <summary>
+	/// Typed values and lists in PlayerPrefs. Numbers, bools, strings and enums are stored as
+	/// invariant text, other types as JSON; lists go through JsonHelper.
+	/// </summary>
+	public static class Saver
+	{
+		/// <summary>
+		/// default(T) when the key is missing or unreadable.
+		/// </summary>
+		public static T Get<T>(string key)
+		{
+			if (!PlayerPrefs.HasKey(key)) return default(T);
+			var text = PlayerPrefs.GetString(key);
+			if (!IsPlain(typeof(T))) return JsonUtility.FromJson<T>(text);
+			var value = PYUtil.ParseAs(text, typeof(T));
+			return value == null ? default(T) : (T)value;
+		}
+
+		public static void Set<T>(string key, T value)
+		{
+			PlayerPrefs.SetString(key, IsPlain(typeof(T)) ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonUtility.ToJson(value));
+		}
+
+		public static void SetList<T>(string key, List<T> list)
+		{
+			PlayerPrefs.SetString(key, JsonHelper.ToJson(list.ToArray()));
+		}
+
+		/// <summary>
+		/// Fills list from the save: saved entries replace the ones at the same index, extra ones
+		/// are added; entries beyond the save keep their values. Nothing changes when the key is missing.
+		/// </summary>
+		public static void GetList<T>(string key, List<T> list)
+		{
+			if (!PlayerPrefs.HasKey(key)) return;
+			var saved = JsonHelper.FromJson<T>(PlayerPrefs.GetString(key));
+			if (saved == null) return;
+			for (int i = 0; i < saved.Length; i++)
+			{
+				if (i < list.Count) list[i] = saved[i];
+				else list.Add(saved[i]);
+			}
+		}
+
+		public static void Delete(string key)
+		{
+			PlayerPrefs.DeleteKey(key);
+		}
+
+		static bool IsPlain(Type t)
+		{
+			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal);
+		}
+	}
+}

@@ -1,0 +1,10 @@
+/// <summary>
+/// The side a UI element slides in from (see Animations.SlideInOut).
+/// </summary>
+public enum UITransition
+{
+    Left,
+    Right,
+    Up,
+    Down
+}

@@ -1,0 +1,101 @@
+// Stand-in for the Spine runtime (spine-csharp): skins, setup pose and animation names are kept; nothing is drawn or animated.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Spine
+{
+    public class ExposedList<T> : IEnumerable<T>
+    {
+        readonly List<T> m_Items = new List<T>();
+
+        public int Count => m_Items.Count;
+        public T this[int index] => m_Items[index];
+
+        public void Add(T item)
+        {
+            m_Items.Add(item);
+        }
+
+        public IEnumerator<T> GetEnumerator() => m_Items.GetEnumerator();
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
+    }
+
+    public class Skin
+    {
+        public string Name { get; }
+
+        public Skin(string name)
+        {
+            Name = name;
+        }
+    }
+
+    public class SkeletonData
+    {
+        public ExposedList<Skin> Skins { get; } = new ExposedList<Skin>();
+
+        public Skin FindSkin(string skinName) => Skins.FirstOrDefault(o => o.Name == skinName);
+    }
+
+    public class Skeleton
+    {
+        public SkeletonData Data { get; }
+        public Skin Skin { get; private set; }
+        /// <summary>Attachments set at run time (slot name to attachment name); the setup pose has none.</summary>
+        public Dictionary<string, string> Attachments { get; } = new Dictionary<string, string>();
+
+        public Skeleton(SkeletonData data)
+        {
+            Data = data;
+        }
+
+        /// <summary>Takes the named skin of the data; a name the data lacks (no skin list loaded) is kept as is.</summary>
+        public void SetSkin(string skinName)
+        {
+            Skin = skinName == null ? null : Data.FindSkin(skinName) ?? new Skin(skinName);
+        }
+
+        public void SetToSetupPose()
+        {
+            SetSlotsToSetupPose();
+        }
+
+        public void SetSlotsToSetupPose()
+        {
+            Attachments.Clear();
+        }
+    }
+
+    public class Animation
+    {
+        public string Name { get; }
+
+        public Animation(string name)
+        {
+            Name = name;
+        }
+    }
+
+    public class TrackEntry
+    {
+        public Animation Animation { get; internal set; }
+        public bool Loop { get; set; }
+        public float MixDuration { get; set; }
+    }
+
+    public class AnimationState
+    {
+        readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
+
+        public float TimeScale { get; set; } = 1;
+
+        /// <summary>Makes the named animation the current one of the track.</summary>
+        public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+        {
+            return m_Tracks[trackIndex] = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
+        }
+
+        public TrackEntry GetCurrent(int trackIndex) => m_Tracks.TryGetValue(trackIndex, out var entry) ? entry : null;
+    }
+}
