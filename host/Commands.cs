@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -27,22 +28,41 @@ namespace Host
 
         public static string Run(string line)
         {
+            try
+            {
+                return Execute(line);
+            }
+            catch (Exception e)
+            {
+                // As in Unity, a script's exception is logged and the game goes on.
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+                return "(the script threw " + e.GetBaseException().GetType().Name + "; see the log)";
+            }
+        }
+
+        static string Execute(string line)
+        {
             var parts = (line ?? "").Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0) return null;
             var arg = parts.Length > 1 ? parts[1].Trim() : "";
             switch (parts[0].ToLowerInvariant())
             {
                 case "press":
-                    return Press(arg);
+                    var pressed = Press(arg);
+                    Screen.Sample();
+                    return pressed;
                 case "frames":
                     int count;
                     if (!int.TryParse(arg == "" ? "1" : arg, out count) || count < 0) return "frames needs a count";
                     var played = Frames(count);
                     return played < count ? "the game quit after " + played + " frames" : null;
                 case "touch":
-                    var xy = arg.Split(' ').Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
-                    if (xy.Length == 0) return "touch needs an x";
-                    Input.Touch(xy[0], xy.Length > 1 ? xy[1] : 640);
+                    var xy = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                    float x, y = 640;
+                    if (xy.Length == 0 || !float.TryParse(xy[0], NumberStyles.Float, CultureInfo.InvariantCulture, out x)
+                        || (xy.Length > 1 && !float.TryParse(xy[1], NumberStyles.Float, CultureInfo.InvariantCulture, out y)))
+                        return "touch needs a screen x (and y)";
+                    Input.Touch(x, y);
                     Frames(1);
                     return null;
                 case "release":
@@ -72,7 +92,10 @@ namespace Host
         {
             int i = 0;
             for (; i < count && !Application.quitRequested; i++)
+            {
                 EngineLoop.Frame(Scene.Step);
+                Screen.Sample();
+            }
             return i;
         }
 
@@ -95,6 +118,8 @@ namespace Host
             }
             foreach (var layer in layers)
             {
+                if (layer.root.GetComponentsInChildren<Button>(true).Any(b => b.name == name))
+                    return name + " is not shown";
                 var method = layer.owner.GetType().GetMethod(name, BindingFlags.Public | BindingFlags.Instance, null, Type.EmptyTypes, null);
                 if (method == null || method.DeclaringType.Assembly == typeof(MonoBehaviour).Assembly) continue;
                 method.Invoke(layer.owner, null);

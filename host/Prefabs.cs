@@ -14,9 +14,11 @@ namespace Host
     public static partial class Scene
     {
         static GameObject blockPrefab, enemyPrefab, foodPrefab, coinPrefab;
+        static int sectionCount;
 
         static void BuildPrefabs()
         {
+            sectionCount = 0;
             blockPrefab = Block(Prefab("Obstacle/Prefabs/BLOCK"));
             enemyPrefab = Hand(Prefab("Enemy/BaseEnemy"));
             foodPrefab = Consumable<BR_Food>(Prefab("Consumables/Food/Food"), Spr("SPRITES/FOOD/FOOD_1"));
@@ -30,52 +32,57 @@ namespace Host
             }
             Prefab("Effects/Rain").AddComponent<ParticleSystem>();
 
-            Section("Static_1", s => { Block(Unit(s, "BLOCK", -250, 150)); Block(Unit(s, "BLOCK", 200, -150)); Group<ConsumableGroup>(s, foodPrefab, 3, Arrangement.Horizontal, 0, 300); });
-            Section("Static_2", s => { Group<ObstacleGroup>(s, blockPrefab, 3, Arrangement.Horizontal, -150, 0); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Vertical, 300, 0); });
-            Section("Food_1", s => { Group<ConsumableGroup>(s, foodPrefab, 4, Arrangement.Vertical, -200, 0); Block(Unit(s, "BLOCK", 200, 100)); });
-            Section("Coins_1", s => { Group<ConsumableGroup>(s, coinPrefab, 5, Arrangement.Vertical, 0, 0); Block(Unit(s, "BLOCK", -250, 0)); Block(Unit(s, "BLOCK", 250, 0)); });
-            Section("KillZone_1", s => { KillZone(s, -430); KillZone(s, 430); Block(Unit(s, "BLOCK", 0, 0)); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 250); });
+            Section("Static", s => { Block(Obj("BLOCK", s, -250, 150)); Block(Obj("BLOCK", s, 200, -150)); Group<ConsumableGroup>(s, foodPrefab, 3, Arrangement.Horizontal, 0, 300); });
+            Section("Static", s => { Group<ObstacleGroup>(s, blockPrefab, 3, Arrangement.Horizontal, 0, 0); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Vertical, 320, 0); });
+            Section("Static", s => { Group<ConsumableGroup>(s, foodPrefab, 4, Arrangement.Vertical, -200, 0); Block(Obj("BLOCK", s, 200, 100)); });
+            Section("Static", s => { Group<ConsumableGroup>(s, coinPrefab, 5, Arrangement.Vertical, 0, 0); Block(Obj("BLOCK", s, -250, 0)); Block(Obj("BLOCK", s, 250, 0)); });
+            Section("Static", s => { KillZone(s, -430); KillZone(s, 430); Block(Obj("BLOCK", s, 0, 0)); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 250); });
 
             // Per mechanic, what its sections hold (m mirrors x, r reverses), for BR_ObstacleManager to sort.
             var mechanics = new (string name, Action<GameObject, float, bool> fill)[]
             {
-                ("Punchers", (s, m, r) => { var duo = Unit(s, "PunchDuo", 0, 0, typeof(E_Punch_Duo)); Hand(Unit(duo, "Left", 0, 0), typeof(E_Punch)); Set(Hand(Unit(duo, "Right", 0, 0), typeof(E_Punch)).GetComponent<E_Punch>(), "reverse", true); }),
-                ("Chasers", (s, m, r) => Hand(Unit(s, "Chaser", -300 * m, -200), typeof(E_Chaser))),
-                ("JumpBlocks", (s, m, r) => { var b = Unit(s, "BLOCK", -250 * m, 0); Spine(Obj("Spine", b), "SPINE/Obstacle"); Set(Block(b, typeof(E_JumpBlocker)).GetComponent<E_JumpBlocker>(), "height", 1f); }),
-                ("PushBlocks", (s, m, r) => Block(Unit(s, "BLOCK", -300 * m, 100), typeof(E_BlockPusher))),
-                ("AerialBlocks", (s, m, r) => { var b = Unit(s, "BLOCK", 150 * m, 0); Sprite(Obj("Top", b), Spr("SPRITES/BLOCKERS/BLOCK_Red")); Block(b, typeof(E_MovingBlocker)); }),
-                ("Splitters", (s, m, r) => { var split = Unit(s, "Splitter", 0, 0); Add<E_HandSplit>(split, "SplitCount", 2, "m_Group", Group<EnemyGroup>(split, enemyPrefab, 2, Arrangement.Horizontal, 0, 0)); }),
-                ("ChainHands", (s, m, r) => Add<E_HandChain>(Unit(s, "Chain", 0, 0), "count", 3, "reverse", r)),
-                ("DashHands", (s, m, r) => Set(Hand(Unit(s, "E_INVISIBLE_HAND_DASH", -400 * m, 0), typeof(E_HandDashInvisible), typeof(E_Swipe)).GetComponent<E_Swipe>(), "invisible", true)),
-                ("PerimeterHands", (s, m, r) => Hand(Unit(s, "Perimeter", -400 * m, -150), typeof(E_Perimeter))),
-                ("TallBlocks", (s, m, r) => Block(Unit(s, "FALLING_BLOCKER", -200 * m, 0), typeof(E_FallingBlocker))),
-                ("Giants", (s, m, r) => { var slam = Unit(s, "Slam", 100 * m, 0); Hand(Unit(slam, "Hand", 0, 0)); slam.AddComponent<E_HandSlam>(); }),
-                ("TackleRing", (s, m, r) => { var ring = Unit(s, "TR", -300 * m, 0); Sprite(Obj("Back", ring), null); Sprite(Obj("Front", ring), null); Block(ring, typeof(E_TackleRingBlocker), "TR.F", "TR"); }),
-                ("CircularTraps", (s, m, r) => { var trap = Unit(s, "Trap", 0, 0); Group<EnemyGroup>(trap, enemyPrefab, 4, Arrangement.Clump, 0, 0); trap.AddComponent<E_CircularTrap>(); }),
+                ("Punchers", (s, m, r) => { var duo = Obj("PunchDuo", s, 0, 0, typeof(E_Punch_Duo)); Hand(Obj("Left", duo, 0, 0), typeof(E_Punch)); Set(Hand(Obj("Right", duo, 0, 0), typeof(E_Punch)).GetComponent<E_Punch>(), "reverse", true); }),
+                ("Chasers", (s, m, r) => Hand(Obj("Chaser", s, -300 * m, -200), typeof(E_Chaser))),
+                ("JumpBlocks", (s, m, r) => { var b = Obj("JUMPER", s, -250 * m, 0); Spine(Obj("Spine", b), "SPINE/Obstacle"); Set(Block(b, typeof(E_JumpBlocker)).GetComponent<E_JumpBlocker>(), "height", 1f); }),
+                ("PushBlocks", (s, m, r) => Block(Obj("PUSHER", s, -300 * m, 100), typeof(E_BlockPusher))),
+                ("AerialBlocks", (s, m, r) => { var b = Obj("AERIAL", s, 150 * m, 0); Sprite(Obj("Top", b), Spr("SPRITES/BLOCKERS/BLOCK_Red")); Block(b, typeof(E_MovingBlocker)); }),
+                ("Splitters", (s, m, r) => { var split = Obj("Splitter", s, 0, 0); Add<E_HandSplit>(split, "SplitCount", 2, "m_Group", Group<EnemyGroup>(split, enemyPrefab, 2, Arrangement.Horizontal, 0, 0)); }),
+                ("ChainHands", (s, m, r) => Add<E_HandChain>(Obj("Chain", s, 0, 0), "count", 3, "reverse", r)),
+                ("DashHands", (s, m, r) => Set(Hand(Obj("E_INVISIBLE_HAND_DASH", s, -400 * m, 0), typeof(E_HandDashInvisible), typeof(E_Swipe)).GetComponent<E_Swipe>(), "invisible", true)),
+                ("PerimeterHands", (s, m, r) => Hand(Obj("Perimeter", s, -400 * m, -150), typeof(E_Perimeter))),
+                ("TallBlocks", (s, m, r) => Block(Obj("BLOCK", Obj("Tall", s, -200 * m, 0, typeof(E_FallingBlocker)), 0, 0))),
+                ("Giants", (s, m, r) => { var slam = Obj("Slam", s, 100 * m, 0); Hand(Obj("Hand", slam, 0, 0)); slam.AddComponent<E_HandSlam>(); }),
+                ("TackleRing", (s, m, r) => { var ring = Obj("TR", s, -300 * m, 0); Sprite(Obj("Back", ring), null); Sprite(Obj("Front", ring), null); Block(ring, typeof(E_TackleRingBlocker), "TR.F", "TR"); }),
+                ("CircularTraps", (s, m, r) => { var trap = Obj("Trap", s, 0, 0); Group<EnemyGroup>(trap, enemyPrefab, 4, Arrangement.Clump, 0, 0); trap.AddComponent<E_CircularTrap>(); }),
                 ("Rotators", (s, m, r) => Group<EnemyGroup>(s, enemyPrefab, 3, Arrangement.Clump, 0, 0).gameObject.AddComponent<RotateGroup>()),
-                ("Dynamic", (s, m, r) => Add<E_Swipe_Formation>(Unit(s, "Swipes", 0, 0), "count", 2, "reverse", r)),
+                ("Dynamic", (s, m, r) =>
+                {
+                    Add<E_Swipe_Formation>(Obj("Swipes", s, 0, 0), "count", 2, "reverse", r);
+                    Set(Hand(Obj("Passive", s, 300 * m, 300), typeof(E_Passive)).GetComponent<E_Passive>(), "amount", 1f);
+                    var duplicator = Obj("Duplicator", s, -300 * m, -300);
+                    Group<ObstacleGroup>(duplicator, blockPrefab, 3, Arrangement.Horizontal, 0, 0);
+                    duplicator.AddComponent<E_DuplicateBlocker>();
+                }),
             };
             // Four variants each, so a stage's pool has room for its static sections.
             foreach (var (name, fill) in mechanics)
                 for (int v = 0; v < 4; v++)
                 {
                     var mirrored = v % 2 == 1;
-                    Section(name + "_" + (v + 1), s => fill(s, mirrored ? -1 : 1, mirrored), (StageColor)v);
+                    Section(name, s => fill(s, mirrored ? -1 : 1, mirrored), (StageColor)v);
                 }
         }
 
-        /// <summary>A section prefab under "Obstacle/Sections"; as saved, it holds its cached child lists.</summary>
-        static void Section(string name, Action<GameObject> fill, StageColor color = StageColor.Red)
+        /// <summary>
+        /// A section prefab under "Obstacle/Sections", numbered (FIX_NAME later names it colour_number);
+        /// as saved, it holds its cached child lists.
+        /// </summary>
+        static void Section(string kind, Action<GameObject> fill, StageColor color = StageColor.Red)
         {
-            var go = Prefab("Obstacle/Sections/" + name);
+            var go = Prefab("Obstacle/Sections/" + kind + " " + ++sectionCount);
             var section = Add<BR_FieldSection>(go, "color", color);
             fill(go);
             section.Calibrate();
-        }
-
-        static GameObject Unit(GameObject parent, string name, float x, float y, params Type[] components)
-        {
-            return Obj(name, parent, x, y, components);
         }
 
         /// <summary>An obstacle with its stage sprite (a box as big as the sprite), plus a behaviour.</summary>
@@ -85,6 +92,7 @@ namespace Host
             var sr = Sprite(go, s);
             var box = Box(go, new Vector3(s.bounds.size.x, s.bounds.size.y, 20));
             Add<BR_Obstacle>(go, "Code", code, "m_SpriteRenderer", sr, "m_Collider", box);
+            go.AddComponent<BR_SortedObject>();
             if (behaviour != null) go.AddComponent(behaviour);
             return go;
         }

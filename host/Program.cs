@@ -17,6 +17,7 @@ namespace Host
             Console.WriteLine(Commands.Help);
             Console.WriteLine("Saved state: " + folder);
             Scene.Build(folder);
+            Console.WriteLine(Scene.EditorReport);
 
             // Typed-in lines are on the terminal already; piped ones are echoed for the transcript.
             var echo = Console.IsInputRedirected;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using Spine.Unity;
 using SYLELIX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -19,16 +18,24 @@ namespace Host
         /// <summary>One frame step, in seconds.</summary>
         public const float Step = 1f / 60f;
 
+        /// <summary>What the last editor pass made: section lists, sprites, pools and assets.</summary>
+        public static string EditorReport { get; private set; }
+
         /// <summary>The prefab assets, in the order the editor pass visits them.</summary>
         static readonly List<GameObject> prefabs = new List<GameObject>();
 
         /// <summary>
         /// Builds the scene and prefabs, runs the editor pass, enters play and runs the first two
         /// frames (the scene wakes in the first; UILoader restores the views' states in them).
-        /// PlayerPrefs live in saveFolder.
+        /// PlayerPrefs live in saveFolder. Calling it again replaces the scene: a restart.
         /// </summary>
         public static App Build(string saveFolder)
         {
+            // Like loading a scene anew: what the last one left goes, and the game starts afresh.
+            foreach (var old in EngineLoop.SceneRoots.ToList())
+                Object.DestroyImmediate(old);
+            Time.timeScale = 1;
+            Application.quitRequested = false;
             PlayerPrefs.Folder = saveFolder;
             Application.isPlaying = false;
             prefabs.Clear();
@@ -55,16 +62,40 @@ namespace Host
             SingletonSO<BRConfig>.Instance.CalibrateSprites();
 
             var manager = scene.GetComponentInChildren<BR_ObstacleManager>(true);
+            var sections = prefabs.Select(p => p.GetComponent<BR_FieldSection>()).Where(s => s != null).ToList();
 
-            // The manager's first repaint gives the sprites; two prefab repaints fill the groups and
-            // calibrate what they spawned; with its processing box ticked again, the manager then
-            // sorts the finished sections.
+            // The manager's first repaint lists the obstacle prefabs and sprites; the sections'
+            // inspector buttons tidy them; two prefab repaints fill the groups and calibrate what
+            // they spawned; with its processing box ticked again, the manager sorts the finished
+            // sections.
             EngineLoop.Send(scene, "OnDrawGizmos");
+            foreach (var section in sections)
+            {
+                section.FIX_NAME();
+                section.FIX_CENTERING();
+                section.RESPAWN_GROUPS();
+                section.RESPAWN_SOLO_UNITS();
+                section.FIX_SORTING();
+                section.SAVE_PREFAB();
+            }
             for (int i = 0; i < 2; i++)
                 foreach (var prefab in prefabs.OrderBy(p => p.GetComponent<BR_FieldSection>() == null))
                     EngineLoop.Send(prefab, "OnDrawGizmos");
             Set(manager, "EnableProcessing", true);
             EngineLoop.Send(scene, "OnDrawGizmos");
+
+            var animations = scene.GetComponentInChildren<BR_AnimationManager>(true);
+            var consumables = scene.GetComponentInChildren<BR_ConsumableManager>(true);
+            EditorReport = string.Join("\n",
+                "Editor pass:",
+                "  " + manager.sectionPrefabs.Count + " sections: " + string.Join(", ", manager.sectionsByMechanic.Where(d => d.Sections.Count > 0).Select(d => d.Name))
+                    + "; with snacks " + manager.sectionsByFood.Count(o => o.foodCount > 0) + ", with coins " + manager.sectionsByCoin.Count(o => o.coinCount > 0),
+                "  obstacle sprites: " + string.Join(", ", manager.obstacleSprites.Select(d => d.Color + " " + d.Sprites.Length))
+                    + "; animations: " + string.Join(", ", animations.prefabs.Select(o => o.Prefab.name))
+                    + "; consumables: " + string.Join(", ", consumables.food_prefabs.Select(o => o.name).Concat(consumables.currency_prefabs.Select(o => o.name))),
+                "  assets: " + SingletonSO<BRShopConfig>.Instance.shopItems.Count + " coin packs, " + SingletonSO<BRGiftConfig>.Instance.giftItems.Count + " gifts, "
+                    + SingletonSO<BRCostumeConfig>.Instance.costumeItems.Count + " costumes, " + SingletonSO<BRConfig>.Instance.trophySprites.Count + " trophy sprites, stages: "
+                    + string.Join(" ", SingletonSO<BRStageConfig>.Instance.StageConfigs.Select(c => c.Mechanic)));
 
             // Anything the editor code put into the scene by itself is not part of the saved scene.
             foreach (var stray in EngineLoop.SceneRoots.Where(o => o != scene).ToList())
@@ -92,28 +123,22 @@ namespace Host
         #region Helpers
 
         /// <summary>
-        /// A new object under parent with the given components; under a RectTransform (or with a
-        /// Canvas) it gets a RectTransform.
+        /// A new object under parent with the given components, at x, y; under a RectTransform (or
+        /// with a Canvas) it gets a RectTransform.
         /// </summary>
-        static GameObject Obj(string name, Transform parent, params Type[] components)
+        static GameObject Obj(string name, GameObject parent, float x, float y, params Type[] components)
         {
-            var ui = parent is RectTransform || components.Contains(typeof(Canvas));
+            var ui = parent.transform is RectTransform || components.Contains(typeof(Canvas));
             var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
-            if (parent != null) go.transform.SetParent(parent, false);
+            go.transform.SetParent(parent.transform, false);
+            go.transform.localPosition = new Vector3(x, y, 0);
             foreach (var c in components) go.AddComponent(c);
             return go;
         }
 
         static GameObject Obj(string name, GameObject parent, params Type[] components)
         {
-            return Obj(name, parent.transform, components);
-        }
-
-        static GameObject Obj(string name, GameObject parent, float x, float y, params Type[] components)
-        {
-            var go = Obj(name, parent.transform, components);
-            go.transform.localPosition = new Vector3(x, y, 0);
-            return go;
+            return Obj(name, parent, 0, 0, components);
         }
 
         /// <summary>A prefab asset's root: out of the scene, never sent messages.</summary>
@@ -208,16 +233,15 @@ namespace Host
         }
 
         /// <summary>
-        /// One button per public method of target, named after it, wired as a scene's persistent
-        /// onClick call (by method name); labels pair up with the names in order.
+        /// One button per "Method" or "Method:LABEL", named after a public method of target and wired
+        /// to it, as a scene's persistent onClick call names its method.
         /// </summary>
         static void Buttons(GameObject parent, Component target, params string[] methods)
         {
             foreach (var entry in methods)
             {
                 var parts = entry.Split(':');
-                var method = target.GetType().GetMethod(parts[0], Type.EmptyTypes);
-                Btn(parts[0], parent, () => method.Invoke(target, null), parts.Length > 1 ? parts[1] : null);
+                Btn(parts[0], parent, (Action)Delegate.CreateDelegate(typeof(Action), target, parts[0]), parts.Length > 1 ? parts[1] : null);
             }
         }
 

@@ -138,7 +138,7 @@ namespace Host
             var costume = View("Costume", canvas);
             var uiCostume = costume.AddComponent<UICostume>();
             var row = Obj("Item", costume, typeof(Image), typeof(Button));
-            Add<B_CostumeItem>(row, "image", Img("Image", row), "lockIcon", Img("Lock", row).gameObject, "button", row.GetComponent<Button>());
+            Add<B_CostumeItem>(row, "image", Img("Image", row), "lockIcon", Txt("T_Lock", row, "LOCKED").gameObject, "button", row.GetComponent<Button>());
             row.SetActive(false);
             var scroll = Obj("ScrollView", costume);
             var purchase = Obj("Purchase", costume);
@@ -156,9 +156,9 @@ namespace Host
             Add<B_ShopItem>(pack, "title", Txt("T_Title", pack), "price", Txt("T_Price", pack), "button", pack.GetComponent<Button>());
             pack.SetActive(false);
             Fields(uiShop, "ad", ad, "item", pack, "T_Ad_description", Txt("T_Ad_description", ad, "WATCH A VIDEO"), "T_Ad", Txt("T_Ad", ad, "FREE BALLS"),
-                "B_Ad", Btn("ButtonAd", ad, () => PYAdServer.Show(PYAdServer.AdType.Shop)), "grid", Add<PYGrid>(Obj("Grid", shop), "gap", 120f));
+                "B_Ad", Btn("ButtonAd", ad, () => PYAdServer.Show(PYAdServer.AdType.Shop), "WATCH"), "grid", Add<PYGrid>(Obj("Grid", shop), "gap", 120f));
             Btn("ButtonGift", ad, () => PYAdServer.Show(PYAdServer.AdType.Gift), "GIFT");
-            Obj("ButtonRemoveAds", shop, typeof(Image), typeof(Button), typeof(BR_RemoveAdsButton));
+            Txt("Label", Obj("ButtonRemoveAds", shop, typeof(Image), typeof(Button), typeof(BR_RemoveAdsButton)), "REMOVE ADS");
             Buttons(shop, uiShop, "ButtonBack");
 
             // Settings: toggles, links (bound by UISettings itself) and a button per language.

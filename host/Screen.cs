@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using Spine.Unity;
 using SYLELIX;
 using UnityEngine;
 using UnityEngine.UI;
@@ -15,6 +16,20 @@ namespace Host
     /// </summary>
     public static class Screen
     {
+        static readonly HashSet<AudioSource> heard = new HashSet<AudioSource>();
+        static readonly List<string> sounds = new List<string>();
+
+        /// <summary>Notes the sounds that started since the last call (Commands calls it every frame).</summary>
+        public static void Sample()
+        {
+            var audio = Object.FindObjectOfType<Audio>();
+            if (audio == null) return;
+            heard.RemoveWhere(o => o == null);
+            foreach (var source in audio.soundList.Concat(audio.musicList))
+                if (source != null && source.isPlaying && heard.Add(source))
+                    sounds.Add(source.clip.name + (source.mute ? " (muted)" : ""));
+        }
+
         /// <summary>What is on screen: popups and the quit dialog first (they lie on top), then the views.</summary>
         public static List<(string title, GameObject root, Component owner)> Layers()
         {
@@ -48,25 +63,43 @@ namespace Host
 
             var banner = Object.FindObjectOfType<UIMessageNotification>();
             if (banner != null)
-                foreach (var message in banner.Messages.Where(m => Mathf.Abs(m.transform.localPosition.x) < 500))
+                foreach (var message in banner.Messages.Where(m => Mathf.Abs(m.transform.localPosition.x) < 990))
                     sb.AppendLine("banner: " + Label(message.gameObject));
             var rewards = Object.FindObjectOfType<UIRewardNotification>();
             if (rewards != null)
                 foreach (var item in rewards.content.GetComponentsInChildren<UIRewardItem>())
                     sb.AppendLine("reward: " + (item.text.text != "" ? "+" + item.text.text : item.img.sprite?.name));
 
-            var app = App.Instance;
+            Sample();
+            if (sounds.Count > 0)
+                sb.AppendLine("sounds: " + string.Join(", ", sounds.GroupBy(o => o).Select(g => g.Key + (g.Count() > 1 ? " x" + g.Count() : ""))));
+            sounds.Clear();
+            var audio = Object.FindObjectOfType<Audio>();
+            var music = audio?.musicList.Concat(audio.soundList.Where(o => o != null && o.loop)).Where(o => o != null && o.isPlaying).ToList();
+            if (music != null && music.Count > 0)
+                sb.AppendLine("playing: " + string.Join(", ", music.Select(o => o.clip.name + (o.mute ? " (muted)" : "")
+                    + (o.GetComponent<AudioLowPassFilter>()?.cutoffFrequency < 4000 ? " (muffled)" : ""))));
+
+            var app = Object.FindObjectOfType<App>();
             var game = app != null ? app.game : null;
             if (game != null)
             {
                 var player = game.player;
+                var skin = player.GetComponentInChildren<SkeletonAnimation>(true).skeleton.Skin;
+                var effects = game.GetComponentsInChildren<ParticleSystem>().Select(o => o.name.Replace("(Clone)", "")).Distinct();
                 sb.AppendLine(string.Format(CultureInfo.InvariantCulture,
-                    "yards {0}  health {1:0.00}  coins {2}  stage {3:D2}  x {4:0}  {5}{6}{7}",
+                    "yards {0}  health {1:0.00}  coins {2}  stage {3:D2}  x {4:0}  {5}{6}{7}{8}{9}{10}",
                     game.yards, player.Health, Currency.Get(CurrencyType.COIN), game.stages.CurrentStageNumber,
                     player.transform.position.x, game.isStarted ? "running" : "stopped",
-                    player.isInvincible ? "  invincible" : "", Time.timeScale < 1 ? "  jumping" : ""));
+                    player.isInvincible ? "  invincible" : "", Time.timeScale < 1 ? "  jumping" : "",
+                    skin != null ? "  wearing " + skin.Name : "", game.stages.Fog.color.a > 0.01f ? "  fog" : "",
+                    effects.Any() ? "  effects " + string.Join(",", effects) : ""));
                 if (game.isStarted)
+                {
+                    sb.AppendLine("sections: " + string.Join("  ", game.GetComponentsInChildren<BR_FieldSection>().Select(o =>
+                        o.Mechanic + " " + o.name.Replace("(Clone)", "") + Position(o.transform.position, player.transform.position))));
                     sb.AppendLine("ahead: " + Ahead(game));
+                }
             }
             return sb.ToString().TrimEnd();
         }
@@ -82,6 +115,8 @@ namespace Host
             foreach (var group in groups)
             {
                 var line = string.Join("  ", group.Select(t => t.name + " \"" + Flat(t.text) + "\""));
+                if (group.Key != null)
+                    line += string.Concat(group.Key.GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => "  " + i.name + " " + i.sprite.name));
                 if (group.Key != null)
                 {
                     var name = group.Key.name.Replace("(Clone)", "");
@@ -103,9 +138,12 @@ namespace Host
             return null;
         }
 
+        /// <summary>A button's texts and the sprites of the images on it (a costume row shows its costume).</summary>
         static string Label(GameObject go)
         {
-            return string.Join(" / ", go.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => Flat(t.text)));
+            var texts = go.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => Flat(t.text));
+            var sprites = go.GetComponentsInChildren<Image>().Where(i => i.gameObject != go && i.sprite != null).Select(i => i.sprite.name);
+            return string.Join(" / ", texts.Concat(sprites));
         }
 
         static string Quoted(string s)
@@ -118,18 +156,33 @@ namespace Host
             return s.Replace("\n", " ");
         }
 
-        /// <summary>Field objects from just behind the player to the top of the screen: name@x,+dy.</summary>
+        /// <summary>
+        /// Field objects from just behind the player to the top of the screen, as name@x,+dy: units
+        /// of the sections, yard marks (YD n), the best-run line and the next stage's marker.
+        /// </summary>
         static string Ahead(BR_Game game)
         {
             var player = game.player.transform.position;
-            var things = Object.FindObjectsOfType<BR_FieldSection>()
-                .SelectMany(s => s.GetComponentsInChildren<Component>())
-                .Where(c => c is BR_Obstacle || c is BR_Enemy || c is BR_Base_Consumable || c is BR_KillZone)
-                .Select(c => (c.name, p: c.transform.position))
-                .Where(o => o.p.y > player.y - 100 && o.p.y < player.y + 1280)
-                .OrderBy(o => o.p.y).Take(12)
-                .Select(o => string.Format(CultureInfo.InvariantCulture, "{0}@{1:0},{2:+0;-0}", o.name.Replace("(Clone)", ""), o.p.x, o.p.y - player.y));
+            var things = game.GetComponentsInChildren<Component>()
+                .Where(c => c is BR_Obstacle || c is BR_Enemy || c is BR_Base_Consumable || c is BR_KillZone || c is P_GameMark || c is UIBestRun
+                    || c.name == "NewStage")
+                .Where(c => c.transform.position.y > player.y - 100 && c.transform.position.y < player.y + 1280)
+                .OrderBy(c => c.transform.position.y).Take(16)
+                .Select(c => Name(c) + Position(c.transform.position, player));
             return string.Join("  ", things);
+        }
+
+        static string Name(Component c)
+        {
+            if (c is P_GameMark mark) return "YD " + mark.labels[0].text;
+            if (c is UIBestRun best) return Flat(best.text.text);
+            if (c.name == "NewStage") return "STAGE " + c.GetComponentInChildren<Text>().text;
+            return c.name.Replace("(Clone)", "");
+        }
+
+        static string Position(Vector3 p, Vector3 player)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "@{0:0},{1:+0;-0;+0}", p.x, p.y - player.y);
         }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.Sharing;
 using SYLELIX;
 
 /// <summary>
@@ -56,11 +57,10 @@ public class App : SingletonMono<App>
     #region Game
 
     /// <summary>
-    /// Starts a fresh run; the continue price starts over with it.
+    /// Starts a fresh run.
     /// </summary>
     public void GameStart()
     {
-        GameVals.Set(BR.GV.CONTINUES, 0);
         m_bestBeforeRun = GameVals.Get<int>(BR.GV.HIGHSCORE);
         game.GameStart(true);
     }
@@ -146,12 +146,7 @@ public class App : SingletonMono<App>
 
         // A group refills its missing items when its section is reused; a loose item is shown
         // again by the section's layout.
-        if (collider != null) collider.enabled = true;
-        if (item.transform.parent != null && item.transform.parent.GetComponent<ItemGroup>() != null)
-            item.gameObject.Despawn();
-        else
-            item.gameObject.SetActive(false);
-
+        // Counted before the item goes back, as a despawned item compares equal to null.
         var coin = item as BR_Coin;
         if (coin != null)
         {
@@ -162,6 +157,12 @@ public class App : SingletonMono<App>
         {
             RequirementController.Instance.Feed(RR.RequirementType.Food, 1);
         }
+
+        if (collider != null) collider.enabled = true;
+        if (item.transform.parent != null && item.transform.parent.GetComponent<ItemGroup>() != null)
+            item.gameObject.Despawn();
+        else
+            item.gameObject.SetActive(false);
 
         if (onArrived != null)
             onArrived();
@@ -188,7 +189,7 @@ public class App : SingletonMono<App>
     /// </summary>
     public void ShareScreenshot()
     {
-        print("Share: " + string.Format(SingletonSO<BRConfig>.Instance.shareDialogue, game.yards));
+        ShareSheet.Share(string.Format(SingletonSO<BRConfig>.Instance.shareDialogue, game.yards));
     }
 
     public static void ShowFacebook() { Application.OpenURL(URL_FACEBOOK); }

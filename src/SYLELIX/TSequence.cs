@@ -21,7 +21,7 @@ namespace SYLELIX
 		float time, interval;
 		bool started, inInterval;
 
-		public bool IsAlive { get; private set; }
+		internal bool IsAlive { get; private set; }
 
 		internal TSequence()
 		{

@@ -46,6 +46,8 @@ namespace DG.Tweening
 
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback)
         {
+            // Like DOTween, a null sequence is skipped rather than thrown on.
+            if (s == null) return null;
             s.Add(null, callback, 0);
             return s;
         }
@@ -70,7 +72,7 @@ namespace DG.Tweening
 
         public static void Kill(this Tween t, bool complete = false)
         {
-            t.DoKill();
+            t?.DoKill();
         }
     }
 
