@@ -27,9 +27,16 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            var all = SceneRoots.SelectMany(g => g.Tree(false)).SelectMany(g => g.components).OfType<Behaviour>().ToArray();
-            foreach (var b in all)
-                Sync(b);
+            // Objects switched on by an Awake in this pass are woken too, and start this frame.
+            Behaviour[] all, awake = null;
+            do
+            {
+                all = awake ?? Behaviours();
+                foreach (var b in all)
+                    Sync(b);
+                awake = Behaviours();
+            } while (awake.Length != all.Length);
+            all = awake;
             var scripts = all.OfType<MonoBehaviour>().ToArray();
             foreach (var b in scripts)
             {
@@ -59,6 +66,11 @@ namespace UnityEngine
             }
             Triggers.Check();
             Input.EndFrame();
+        }
+
+        static Behaviour[] Behaviours()
+        {
+            return SceneRoots.SelectMany(g => g.Tree(false)).SelectMany(g => g.components).OfType<Behaviour>().ToArray();
         }
 
         /// <summary>Calls a parameterless message on every script in the tree, inactive ones and assets included (the editor's OnDrawGizmos pass).</summary>
