@@ -55,8 +55,7 @@ public class ChallengeManager : SingletonMono<ChallengeManager>
     {
         foreach (var item in items)
             RequirementController.Instance.Remove(item.req);
-        items = Enum.GetValues(typeof(RR.RequirementType)).Cast<RR.RequirementType>()
-            .OrderBy(o => UnityEngine.Random.value).Take(COUNT)
+        items = Util.GetEnumValues<RR.RequirementType>().ToList().Shuffle().Take(COUNT)
             .Select((type, i) => new BR.ChallengeItem { number = i + 1, req = RequirementController.Instance.Create(type) })
             .ToList();
         Save();

@@ -34,15 +34,13 @@ public class PYAdServer : ValueManager<PYAdServer, PYAdServer.AdType, PYAdData>
     /// Plays a video; a finished one hands its reward to Constants.AD_REWARD_HANDLE. The results
     /// screen continues through Ads.ShowVideo itself, so it does not come through here.
     /// </summary>
-    public static void Show(AdType type, Action<bool> onDone = null)
+    public static void Show(AdType type)
     {
         Ads.ShowVideo(result =>
         {
             var finished = result == ShowResult.Finished;
             if (finished)
                 Constants.AD_REWARD_HANDLE(type);
-            if (onDone != null)
-                onDone(finished);
         });
     }
 }

@@ -7,12 +7,9 @@ using UnityEngine;
 /// </summary>
 public class SortingOrder : MonoBehaviour
 {
-    public SortingMode mode;
-
     public static SortingOrder Begin(GameObject go, SortingMode mode)
     {
         var so = go.GetOrAddComponent<SortingOrder>();
-        so.mode = mode;
         return so;
     }
 

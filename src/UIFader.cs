@@ -20,14 +20,10 @@ public class UIFader
         Fade(1, duration, onFinished);
     }
 
-    /// <summary>Fades to transparent (at once by default); with setActive the object is switched off at the end.</summary>
-    public void FadeOut(float duration = 0, Action onFinished = null, bool setActive = false)
+    /// <summary>Makes it transparent at once.</summary>
+    public void FadeOut()
     {
-        Fade(0, duration, () =>
-        {
-            if (setActive && target != null) target.SetActive(false);
-            if (onFinished != null) onFinished();
-        });
+        Fade(0, 0, null);
     }
 
     void Fade(float alpha, float duration, Action onFinished)

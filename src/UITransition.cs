@@ -3,8 +3,5 @@
 /// </summary>
 public enum UITransition
 {
-    Left,
     Right,
-    Up,
-    Down
 }

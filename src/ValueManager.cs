@@ -69,7 +69,7 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
             else if (value != null)
             {
                 type = value.GetType().FullName;
-                text = IsPlain(value.GetType()) ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonUtility.ToJson(value);
+                text = Saver.Write(value, value.GetType());
             }
             if (text == null) continue;
             saved.keys.Add(Convert.ToString(pair.Key, CultureInfo.InvariantCulture));
@@ -94,7 +94,7 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
             var type = saved.types[n] == "" ? null : Type.GetType(saved.types[n]) ?? typeof(TSelf).Assembly.GetType(saved.types[n]);
             if (current is IEncodable)
                 ((IEncodable)current).Decode(saved.values[n]);
-            else if (type != null && IsPlain(type))
+            else if (type != null && Saver.IsPlain(type))
             {
                 var value = PYUtil.ParseAs(saved.values[n], type);
                 if (value is TValue) Store((TKey)key, (TValue)value);
@@ -120,10 +120,5 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
             index[key] = items.Count;
             items.Add(value);
         }
-    }
-
-    static bool IsPlain(Type t)
-    {
-        return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal);
     }
 }

@@ -6,10 +6,8 @@ public static class Easings
     public enum Functions
     {
         Linear,
-        QuadraticEaseIn, QuadraticEaseOut, QuadraticEaseInOut,
-        CubicEaseIn, CubicEaseOut, CubicEaseInOut,
-        SineEaseIn, SineEaseOut, SineEaseInOut,
-        ExponentialEaseIn, ExponentialEaseOut, ExponentialEaseInOut
+        QuadraticEaseIn, QuadraticEaseOut,
+        SineEaseInOut
     }
 
     const float HalfPi = MathF.PI / 2;
@@ -20,16 +18,7 @@ public static class Easings
         {
             case Functions.QuadraticEaseIn: return QuadraticEaseIn(p);
             case Functions.QuadraticEaseOut: return QuadraticEaseOut(p);
-            case Functions.QuadraticEaseInOut: return QuadraticEaseInOut(p);
-            case Functions.CubicEaseIn: return CubicEaseIn(p);
-            case Functions.CubicEaseOut: return CubicEaseOut(p);
-            case Functions.CubicEaseInOut: return CubicEaseInOut(p);
-            case Functions.SineEaseIn: return SineEaseIn(p);
-            case Functions.SineEaseOut: return SineEaseOut(p);
             case Functions.SineEaseInOut: return SineEaseInOut(p);
-            case Functions.ExponentialEaseIn: return ExponentialEaseIn(p);
-            case Functions.ExponentialEaseOut: return ExponentialEaseOut(p);
-            case Functions.ExponentialEaseInOut: return ExponentialEaseInOut(p);
             default: return Linear(p);
         }
     }
@@ -40,16 +29,11 @@ public static class Easings
     public static float QuadraticEaseOut(float p) => p * (2 - p);
     public static float QuadraticEaseInOut(float p) => p < 0.5f ? 2 * p * p : 1 - 2 * (1 - p) * (1 - p);
 
-    public static float CubicEaseIn(float p) => p * p * p;
-    public static float CubicEaseOut(float p) => 1 - (1 - p) * (1 - p) * (1 - p);
-    public static float CubicEaseInOut(float p) => p < 0.5f ? 4 * p * p * p : 1 - 4 * (1 - p) * (1 - p) * (1 - p);
-
     public static float SineEaseIn(float p) => 1 - MathF.Cos(p * HalfPi);
     public static float SineEaseOut(float p) => MathF.Sin(p * HalfPi);
     public static float SineEaseInOut(float p) => (1 - MathF.Cos(p * MathF.PI)) / 2;
 
     public static float ExponentialEaseIn(float p) => p <= 0 ? 0 : MathF.Pow(2, 10 * (p - 1));
-    public static float ExponentialEaseOut(float p) => p >= 1 ? 1 : 1 - MathF.Pow(2, -10 * p);
     public static float ExponentialEaseInOut(float p)
     {
         if (p <= 0 || p >= 1)

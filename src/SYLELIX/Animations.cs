@@ -45,10 +45,7 @@ namespace SYLELIX
 		public static TSequence SlideInOut(this Transform target, UITransition from, float stay, float delay, float inTime, float outTime)
 		{
 			var rest = TweenPosition.Get(target);
-			var away = rest + (from == UITransition.Right ? new Vector3(Screen.width, 0, 0)
-				: from == UITransition.Left ? new Vector3(-Screen.width, 0, 0)
-				: from == UITransition.Up ? new Vector3(0, Screen.height, 0)
-				: new Vector3(0, -Screen.height, 0));
+			var away = rest + new Vector3(Screen.width, 0, 0);
 			TweenPosition.Set(target, away);
 			return Sequencer.Sequence()
 				.Wait(delay)

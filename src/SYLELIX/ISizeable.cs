@@ -7,6 +7,6 @@ namespace SYLELIX
 	/// </summary>
 	public interface ISizeable
 	{
-		Vector2 Size { get; set; }
+		Vector2 Size { get; }
 	}
 }

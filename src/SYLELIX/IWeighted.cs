@@ -5,6 +5,6 @@ namespace SYLELIX
 	/// </summary>
 	public interface IWeighted
 	{
-		int Weight { get; set; }
+		int Weight { get; }
 	}
 }

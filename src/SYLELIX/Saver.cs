@@ -25,7 +25,7 @@ namespace SYLELIX
 
 		public static void Set<T>(string key, T value)
 		{
-			PlayerPrefs.SetString(key, IsPlain(typeof(T)) ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonUtility.ToJson(value));
+			PlayerPrefs.SetString(key, Write(value, typeof(T)));
 		}
 
 		public static void SetList<T>(string key, List<T> list)
@@ -54,7 +54,13 @@ namespace SYLELIX
 			PlayerPrefs.DeleteKey(key);
 		}
 
-		static bool IsPlain(Type t)
+		/// <summary>Numbers, bools, strings and enums as invariant text; anything else as JSON.</summary>
+		internal static string Write(object value, Type t)
+		{
+			return IsPlain(t) ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonUtility.ToJson(value);
+		}
+
+		internal static bool IsPlain(Type t)
 		{
 			return t.IsPrimitive || t.IsEnum || t == typeof(string) || t == typeof(decimal);
 		}

@@ -9,7 +9,7 @@ namespace DG.Tweening
 
     public enum Ease
     {
-        Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InExpo, OutExpo, InOutExpo
+        Linear, InSine, OutSine, OutQuad, InOutQuad, InExpo, InOutExpo
     }
 
     public static class DOTween
@@ -44,12 +44,9 @@ namespace DG.Tweening
             {
                 case Ease.InSine: return Easings.SineEaseIn(p);
                 case Ease.OutSine: return Easings.SineEaseOut(p);
-                case Ease.InOutSine: return Easings.SineEaseInOut(p);
-                case Ease.InQuad: return Easings.QuadraticEaseIn(p);
                 case Ease.OutQuad: return Easings.QuadraticEaseOut(p);
                 case Ease.InOutQuad: return Easings.QuadraticEaseInOut(p);
                 case Ease.InExpo: return Easings.ExponentialEaseIn(p);
-                case Ease.OutExpo: return Easings.ExponentialEaseOut(p);
                 case Ease.InOutExpo: return Easings.ExponentialEaseInOut(p);
                 default: return p;
             }

@@ -9,9 +9,6 @@ namespace Spine
     {
         readonly List<T> m_Items = new List<T>();
 
-        public int Count => m_Items.Count;
-        public T this[int index] => m_Items[index];
-
         public void Add(T item)
         {
             m_Items.Add(item);
@@ -88,14 +85,10 @@ namespace Spine
     {
         readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
 
-        public float TimeScale { get; set; } = 1;
-
         /// <summary>Makes the named animation the current one of the track.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             return m_Tracks[trackIndex] = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
         }
-
-        public TrackEntry GetCurrent(int trackIndex) => m_Tracks.TryGetValue(trackIndex, out var entry) ? entry : null;
     }
 }

@@ -60,7 +60,7 @@ namespace UnityEngine.UI
         // Not serialized: a clone gets its own empty event, as runtime listeners aren't copied in Unity.
         ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
+        public ButtonClickedEvent onClick { get { return m_OnClick; } }
     }
 
     public class CanvasScaler : UIBehaviour

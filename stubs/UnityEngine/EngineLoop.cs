@@ -23,7 +23,6 @@ namespace UnityEngine
         /// </summary>
         public static void Frame(float dt = 1f / 60f)
         {
-            Time.unscaledDeltaTime = dt;
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;

@@ -12,7 +12,6 @@ namespace UnityEngine
         bool m_ActiveSelf = true;
         internal bool assetRoot, dying;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, Type.EmptyTypes) { }
 
         /// <summary>typeof(RectTransform) among the types makes the transform a RectTransform.</summary>
@@ -48,8 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public bool CompareTag(string tag) => this.tag == tag;
-
         public void SetActive(bool value)
         {
             if (m_ActiveSelf == value || destroyed)
@@ -63,14 +60,6 @@ namespace UnityEngine
         /// <summary>On an active scene object Awake and OnEnable run before this returns.</summary>
         public Component AddComponent(Type type)
         {
-            foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-            {
-                foreach (var required in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-                {
-                    if (required != null && GetComponent(required) == null)
-                        AddComponent(required);
-                }
-            }
             if (type == typeof(RectTransform) && !(m_Transform is RectTransform))
             {
                 var rect = new RectTransform();

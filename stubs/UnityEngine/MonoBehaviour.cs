@@ -11,7 +11,7 @@ namespace UnityEngine
 
         public GameObject gameObject => m_GameObject;
         public Transform transform => m_GameObject?.transform;
-        public string tag { get { return m_GameObject.tag; } set { m_GameObject.tag = value; } }
+        public string tag { get { return m_GameObject.tag; } }
 
         internal override string GetName() => m_GameObject != null ? m_GameObject.name : base.GetName();
         internal override void SetName(string value)
@@ -24,8 +24,6 @@ namespace UnityEngine
 
         public bool CompareTag(string tag) => m_GameObject.tag == tag;
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
@@ -102,7 +100,6 @@ namespace UnityEngine
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
         public static ScriptableObject CreateInstance(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
     }
 

@@ -32,7 +32,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true);
-        public static Object Instantiate(Object original) => Clone(original, null, false);
 
         public static void Destroy(Object obj) => DestroyNow(obj);
         public static void DestroyImmediate(Object obj) => DestroyNow(obj);

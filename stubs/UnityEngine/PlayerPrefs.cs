@@ -64,14 +64,5 @@ namespace UnityEngine
             Remove(key);
             Write();
         }
-
-        public static void DeleteAll()
-        {
-            s_Store = new Store();
-            Write();
-        }
-
-        /// <summary>Values are already on disk after every change.</summary>
-        public static void Save() { }
     }
 }

@@ -12,7 +12,7 @@ namespace UnityEngine
         [SerializeField] int m_SortingOrder;
         bool m_Instanced;
 
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public bool enabled { get { return m_Enabled; } }
 
         /// <summary>World box at the transform's position (scale and rotation are not applied).</summary>
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
@@ -21,7 +21,6 @@ namespace UnityEngine
         public Material sharedMaterial
         {
             get { return m_Material ?? (m_Material = new Material("Default-Material")); }
-            set { m_Material = value; m_Instanced = false; }
         }
 
         /// <summary>This renderer's own copy of the shared material, made on first use.</summary>
@@ -36,7 +35,6 @@ namespace UnityEngine
                 }
                 return m_Material;
             }
-            set { sharedMaterial = value; }
         }
 
         public string sortingLayerName { get { return m_SortingLayerName; } set { m_SortingLayerName = value; } }
@@ -64,7 +62,7 @@ namespace UnityEngine
         public static Shader Find(string name) => new Shader { name = name };
     }
 
-    /// <summary>Shader properties are stored and can be read back.</summary>
+    /// <summary>Shader properties are stored.</summary>
     public class Material : Object
     {
         readonly Dictionary<string, float> m_Floats = new Dictionary<string, float>();
@@ -80,9 +78,7 @@ namespace UnityEngine
         }
 
         public void SetFloat(string name, float value) => m_Floats[name] = value;
-        public float GetFloat(string name) => m_Floats.TryGetValue(name, out var v) ? v : 0f;
         public void SetColor(string name, Color value) => m_Colors[name] = value;
-        public Color GetColor(string name) => m_Colors.TryGetValue(name, out var v) ? v : default;
     }
 
     /// <summary>A sprite is its size: bounds centred on the pivot, one world unit a pixel.</summary>
@@ -110,20 +106,17 @@ namespace UnityEngine
 
     public enum ParticleSystemSimulationSpace
     {
-        Local, World, Custom
+        Custom
     }
 
     public sealed class ParticleSystem : Component
     {
         [SerializeField] ParticleSystemSimulationSpace m_SimulationSpace;
         [SerializeField] Transform m_CustomSimulationSpace;
-        bool m_Stopped;
 
         public MainModule main => new MainModule(this);
-        public bool isPlaying => !m_Stopped && gameObject.activeInHierarchy;
 
-        public void Play() => m_Stopped = false;
-        public void Stop() => m_Stopped = true;
+        public void Stop() { }
 
         /// <summary>A handle: setting a property changes the particle system.</summary>
         public struct MainModule
@@ -156,7 +149,5 @@ namespace UnityEngine
 
     public sealed class Font : Object
     {
-        public Font() { }
-        public Font(string name) { this.name = name; }
     }
 }

@@ -12,11 +12,9 @@ namespace UnityEngine
     {
         readonly string m_Text;
 
-        public TextAsset() : this("") { }
         public TextAsset(string text) { m_Text = text ?? ""; }
 
         public string text => m_Text;
-        public override string ToString() => m_Text;
     }
 
     /// <summary>

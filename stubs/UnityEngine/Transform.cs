@@ -33,7 +33,7 @@ namespace UnityEngine
 
         public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 
-        public Transform parent { get { return m_Parent; } set { SetParent(value); } }
+        public Transform parent { get { return m_Parent; } }
 
         public Transform root
         {
@@ -129,8 +129,6 @@ namespace UnityEngine
             siblings.Remove(this);
             siblings.Insert(Mathf.Clamp(index, 0, siblings.Count), this);
         }
-
-        public int GetSiblingIndex() => Siblings.IndexOf(this);
 
         /// <summary>Offsets only: rotation and scale are not applied.</summary>
         public Vector3 TransformPoint(Vector3 localPoint) => position + localPoint;
