@@ -13,16 +13,15 @@ namespace Host
     /// </summary>
     public static partial class Scene
     {
-        static GameObject blockPrefab, enemyPrefab, foodPrefab, coinPrefab;
         static int sectionCount;
 
         static void BuildPrefabs()
         {
             sectionCount = 0;
-            blockPrefab = Block(Prefab("Obstacle/Prefabs/BLOCK"));
-            enemyPrefab = Hand(Prefab("Enemy/BaseEnemy"));
-            foodPrefab = Consumable<BR_Food>(Prefab("Consumables/Food/Food"), Spr("SPRITES/FOOD/FOOD_1"));
-            coinPrefab = Consumable<BR_Coin>(Prefab("Consumables/Currency/Coin"), Spr("SPRITES/COIN/COIN"));
+            var blockPrefab = Block(Prefab("Obstacle/Prefabs/BLOCK"));
+            var enemyPrefab = Hand(Prefab("Enemy/BaseEnemy"));
+            var foodPrefab = Consumable<BR_Food>(Prefab("Consumables/Food/Food"), Spr("SPRITES/FOOD/FOOD_1"));
+            var coinPrefab = Consumable<BR_Coin>(Prefab("Consumables/Currency/Coin"), Spr("SPRITES/COIN/COIN"));
 
             foreach (var name in new[] { "ConfettiBurst", "Smoke", "Collect" })
             {

@@ -150,9 +150,9 @@ namespace Host
         }
 
         /// <summary>A prefab asset registered under its Resources path (the last part is its name).</summary>
-        static GameObject Prefab(string path, bool ui = false)
+        static GameObject Prefab(string path)
         {
-            var go = Asset(path.Substring(path.LastIndexOf('/') + 1), ui);
+            var go = Asset(path.Substring(path.LastIndexOf('/') + 1));
             Resources.Register(path, go);
             prefabs.Add(go);
             return go;
@@ -162,9 +162,15 @@ namespace Host
         static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             var c = go.AddComponent<T>();
+            Fields(c, fields);
+            return c;
+        }
+
+        /// <summary>Sets fields or properties of c from name/value pairs.</summary>
+        static void Fields(Component c, params object[] fields)
+        {
             for (int i = 0; i < fields.Length; i += 2)
                 Set(c, (string)fields[i], fields[i + 1]);
-            return c;
         }
 
         /// <summary>

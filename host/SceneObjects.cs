@@ -241,12 +241,6 @@ namespace Host
             return Add<UIRewardItem>(go, "content", content.transform, "text", Txt("T_Amount", content), "img", Img("Image", content), "bg_gold", Img("Gold", content));
         }
 
-        static void Fields(Component c, params object[] fields)
-        {
-            for (int i = 0; i < fields.Length; i += 2)
-                Set(c, (string)fields[i], fields[i + 1]);
-        }
-
         static GameObject Find(GameObject parent, string name)
         {
             return parent.GetComponentsInChildren<Transform>(true).First(t => t.name == name).gameObject;

@@ -27,7 +27,7 @@ namespace Host
             heard.RemoveWhere(o => o == null);
             foreach (var source in audio.soundList.Concat(audio.musicList))
                 if (source != null && source.isPlaying && heard.Add(source))
-                    sounds.Add(source.clip.name + (source.mute ? " (muted)" : ""));
+                    sounds.Add(Clip(source));
         }
 
         /// <summary>What is on screen: popups and the quit dialog first (they lie on top), then the views.</summary>
@@ -77,7 +77,7 @@ namespace Host
             var audio = Object.FindObjectOfType<Audio>();
             var music = audio?.musicList.Concat(audio.soundList.Where(o => o != null && o.loop)).Where(o => o != null && o.isPlaying).ToList();
             if (music != null && music.Count > 0)
-                sb.AppendLine("playing: " + string.Join(", ", music.Select(o => o.clip.name + (o.mute ? " (muted)" : "")
+                sb.AppendLine("playing: " + string.Join(", ", music.Select(o => Clip(o)
                     + (o.GetComponent<AudioLowPassFilter>()?.cutoffFrequency < 4000 ? " (muffled)" : ""))));
 
             var app = Object.FindObjectOfType<App>();
@@ -116,9 +116,8 @@ namespace Host
             {
                 var line = string.Join("  ", group.Select(t => t.name + " \"" + Flat(t.text) + "\""));
                 if (group.Key != null)
-                    line += string.Concat(group.Key.GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => "  " + i.name + " " + i.sprite.name));
-                if (group.Key != null)
                 {
+                    line += string.Concat(group.Key.GetComponentsInChildren<Image>().Where(i => i.sprite != null).Select(i => "  " + i.name + " " + i.sprite.name));
                     var name = group.Key.name.Replace("(Clone)", "");
                     rows[name] = rows.TryGetValue(name, out var n) ? n + 1 : 1;
                     line = name + (group.Key.name.EndsWith("(Clone)") ? "#" + rows[name] : "") + ": " + line;
@@ -134,7 +133,10 @@ namespace Host
         static Button ButtonOf(Text text, GameObject root)
         {
             for (var t = text.transform; t != null && t != root.transform.parent; t = t.parent)
-                if (t.GetComponent<Button>() != null) return t.GetComponent<Button>();
+            {
+                var button = t.GetComponent<Button>();
+                if (button != null) return button;
+            }
             return null;
         }
 
@@ -144,6 +146,12 @@ namespace Host
             var texts = go.GetComponentsInChildren<Text>().Where(t => t.text != "").Select(t => Flat(t.text));
             var sprites = go.GetComponentsInChildren<Image>().Where(i => i.gameObject != go && i.sprite != null).Select(i => i.sprite.name);
             return string.Join(" / ", texts.Concat(sprites));
+        }
+
+        /// <summary>A source's clip name, marked when muted.</summary>
+        static string Clip(AudioSource source)
+        {
+            return source.clip.name + (source.mute ? " (muted)" : "");
         }
 
         static string Quoted(string s)

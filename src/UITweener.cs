@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.UI;
+using SYLELIX;
 
 /// <summary>
 /// Base of the NGUI-style tweens: after delay, runs from the value at Begin to the target over
@@ -24,8 +25,7 @@ public abstract class UITweener : MonoBehaviour
     /// <summary>Gets or adds the tween on go and resets it, ready for its values.</summary>
     protected static T Prepare<T>(GameObject go) where T : UITweener
     {
-        var tween = go.GetComponent<T>();
-        if (tween == null) tween = go.AddComponent<T>();
+        var tween = go.GetOrAddComponent<T>();
         tween.delay = 0;
         tween.method = Easings.Functions.Linear;
         tween.onFinished = null;

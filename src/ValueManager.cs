@@ -43,8 +43,7 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
     {
         object value = Get(key);
         if (value is T) return (T)value;
-        var converted = value == null ? null : PYUtil.ParseAs(Convert.ToString(value, CultureInfo.InvariantCulture), typeof(T));
-        return converted == null ? default(T) : (T)converted;
+        return value == null ? default(T) : Convert.ToString(value, CultureInfo.InvariantCulture).Parse<T>();
     }
 
     public static void Set(TKey key, TValue value)

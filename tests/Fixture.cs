@@ -23,7 +23,6 @@ namespace Game.Tests
 
         protected Fixture()
         {
-            Application.quitRequested = false;
             UnityEngine.Random.InitState(7);
             app = Scene.Build(folder);
         }
@@ -31,13 +30,15 @@ namespace Game.Tests
         public void Dispose()
         {
             Store.Paid = false;
-            Application.quitRequested = false;
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 
         protected BR_Game Game => app.game;
         protected BR_Player Player => app.game.player;
         protected static float Coins => Currency.Get(CurrencyType.COIN);
+
+        /// <summary>The coins a stage boundary may grant.</summary>
+        protected static readonly float[] StageRewards = { 10, 15, 20, 25 };
 
         /// <summary>Runs host commands in turn; returns what they printed.</summary>
         protected static string Run(params string[] lines) => string.Join("\n", lines.Select(Commands.Run).Where(o => o != null));
@@ -53,7 +54,6 @@ namespace Game.Tests
         /// <summary>A restart of the host on the same save folder.</summary>
         protected void Restart()
         {
-            PlayerPrefs.Reload();
             app = Scene.Build(folder);
         }
 

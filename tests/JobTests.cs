@@ -132,7 +132,7 @@ namespace Game.Tests
             Assert.Equal("2", Game.stages.newStage.GetComponentInChildren<Text>().text);
             Assert.Contains("banner: REWARD!", screen);
             Assert.Contains("reward: BLUE", screen);
-            Assert.Contains(Coins, new float[] { 10, 15, 20, 25 });
+            Assert.Contains(Coins, StageRewards);
             Assert.True(CostumeManager.Get("BLUE").isUnlocked);
             // Yard labels climb to half a stage and count back down.
             Assert.All(Game.GetComponentsInChildren<P_GameMark>(), m => Assert.InRange(int.Parse(m.labels[0].text), 0, 150));

@@ -12,8 +12,6 @@ namespace Game.Tests
     /// <summary>The rules the jobs rest on, with their branches and refusals.</summary>
     public class RuleTests : Fixture
     {
-        static readonly float[] StageRewards = { 10, 15, 20, 25 };
-
         [Fact]
         public void YardsAndPositions()
         {

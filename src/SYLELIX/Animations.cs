@@ -31,7 +31,8 @@ namespace SYLELIX
 		/// </summary>
 		public static void Wobble(Transform target, float strength, int vibrato, int damping)
 		{
-			Driver.Run(target.gameObject, "wobble", 0, WobbleDuration, null);
+			// A running wobble is ended first, so its scale of rest is the one read here.
+			Driver.Stop(target.gameObject, "wobble");
 			var rest = target.localScale;
 			Driver.Run(target.gameObject, "wobble", 0, WobbleDuration, p =>
 				target.localScale = rest * (1 + strength * Mathf.Sin(p * vibrato * 2 * MathF.PI) * Mathf.Pow(1 - p, damping)));
@@ -69,26 +70,27 @@ namespace SYLELIX
 
 			readonly Dictionary<string, Job> jobs = new Dictionary<string, Job>();
 
-			/// <summary>Ends the job running under key (its step gets 1), then starts step unless it is null.</summary>
+			/// <summary>Ends the job running under key (its step gets 1), then starts step.</summary>
 			public static void Run(GameObject go, string key, float delay, float duration, Action<float> step)
 			{
+				Stop(go, key);
+				go.GetOrAddComponent<Driver>().jobs[key] = new Job { delay = delay, duration = duration, step = step };
+			}
+
+			/// <summary>Ends the job running under key, if any; its step gets 1.</summary>
+			public static void Stop(GameObject go, string key)
+			{
 				var driver = go.GetComponent<Driver>();
-				if (driver == null)
-				{
-					if (step == null) return;
-					driver = go.AddComponent<Driver>();
-				}
 				Job old;
-				if (driver.jobs.TryGetValue(key, out old))
-				{
-					driver.jobs.Remove(key);
-					old.step(1);
-				}
-				if (step != null) driver.jobs[key] = new Job { delay = delay, duration = duration, step = step };
+				if (driver == null || !driver.jobs.TryGetValue(key, out old)) return;
+				driver.jobs.Remove(key);
+				old.step(1);
 			}
 
 			void Update()
 			{
+				// The driver stays on its object after its last job; an idle one copies nothing.
+				if (jobs.Count == 0) return;
 				foreach (var pair in jobs.ToList())
 				{
 					var job = pair.Value;

@@ -16,8 +16,7 @@ namespace SYLELIX
 		/// <summary>Gets or adds the handler on go and binds the action to it.</summary>
 		public static ClickHandler Set(GameObject go, Action action)
 		{
-			var handler = go.GetComponent<ClickHandler>();
-			if (handler == null) handler = go.AddComponent<ClickHandler>();
+			var handler = go.GetOrAddComponent<ClickHandler>();
 			handler.action = action;
 			handler.Hook();
 			return handler;

@@ -14,7 +14,7 @@ namespace SYLELIX
 		{
 			if (items == null || items.Count == 0) return default(T);
 			int total = items.Sum(o => Mathf.Max(0, o.Weight));
-			if (total <= 0) return items[Random.Range(0, items.Count)];
+			if (total <= 0) return items.GetRandom();
 			int roll = Random.Range(0, total);
 			foreach (var item in items)
 			{

@@ -18,8 +18,7 @@ namespace SYLELIX
 
 		public static LocalisedText Begin(Text text)
 		{
-			var localised = text.GetComponent<LocalisedText>();
-			if (localised == null) localised = text.gameObject.AddComponent<LocalisedText>();
+			var localised = text.GetOrAddComponent<LocalisedText>();
 			if (localised.text != text)
 			{
 				localised.text = text;

@@ -18,9 +18,7 @@ namespace SYLELIX
 		{
 			if (!PlayerPrefs.HasKey(key)) return default(T);
 			var text = PlayerPrefs.GetString(key);
-			if (!IsPlain(typeof(T))) return JsonUtility.FromJson<T>(text);
-			var value = PYUtil.ParseAs(text, typeof(T));
-			return value == null ? default(T) : (T)value;
+			return IsPlain(typeof(T)) ? text.Parse<T>() : JsonUtility.FromJson<T>(text);
 		}
 
 		public static void Set<T>(string key, T value)

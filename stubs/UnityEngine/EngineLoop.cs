@@ -13,6 +13,8 @@ namespace UnityEngine
         internal static readonly List<Transform> Roots = new List<Transform>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Methods = new Dictionary<(Type, string), MethodInfo>();
         static readonly Dictionary<Type, bool> s_EditMode = new Dictionary<Type, bool>();
+        /// <summary>Messages invoked so far; when it moves, scripts ran and may have changed the scene.</summary>
+        static int s_Sent;
 
         /// <summary>Live scene root objects (assets left out).</summary>
         public static IEnumerable<GameObject> SceneRoots => Roots.Select(t => t.gameObject).Where(g => !g.assetRoot && !g.destroyed).ToArray();
@@ -26,16 +28,14 @@ namespace UnityEngine
             Time.deltaTime = dt * Time.timeScale;
             Time.time += Time.deltaTime;
             Time.frameCount++;
-            // Objects switched on by an Awake in this pass are woken too, and start this frame.
-            Behaviour[] all, awake = null;
-            do
-            {
-                all = awake ?? Behaviours();
-                foreach (var b in all)
-                    Sync(b);
-                awake = Behaviours();
-            } while (awake.Length != all.Length);
-            all = awake;
+            // Objects switched on (or off) by an Awake or OnEnable in this pass were synced as it happened;
+            // the list is taken again so they start this frame. No message sent, nothing can have changed.
+            var all = Behaviours();
+            int sent = s_Sent;
+            foreach (var b in all)
+                Sync(b);
+            if (s_Sent != sent)
+                all = Behaviours();
             var scripts = all.OfType<MonoBehaviour>().ToArray();
             foreach (var b in scripts)
             {
@@ -67,15 +67,12 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        static Behaviour[] Behaviours()
-        {
-            return SceneRoots.SelectMany(g => g.Tree(false)).SelectMany(g => g.components).OfType<Behaviour>().ToArray();
-        }
+        static Behaviour[] Behaviours() => FindAll<Behaviour>().ToArray();
 
         /// <summary>Calls a parameterless message on every script in the tree, inactive ones and assets included (the editor's OnDrawGizmos pass).</summary>
         public static void Send(GameObject root, string message)
         {
-            foreach (var b in root.Tree(true).SelectMany(g => g.components).OfType<MonoBehaviour>().ToArray())
+            foreach (var b in root.GetComponentsInChildren<MonoBehaviour>(true))
             {
                 if (!b.destroyed)
                     Message(b, message);
@@ -89,15 +86,17 @@ namespace UnityEngine
             SyncTree(root);
         }
 
+        /// <summary>Active scene objects (when T is GameObject) or their components of type T, depth first.</summary>
         internal static IEnumerable<T> FindAll<T>()
         {
             foreach (var go in SceneRoots.SelectMany(g => g.Tree(false)))
             {
                 if (go is T g)
                     yield return g;
-                foreach (var c in go.components.ToArray())
+                var components = go.components;
+                for (int i = 0; i < components.Count; i++)
                 {
-                    if (c is T t && !c.destroyed)
+                    if (components[i] is T t && !components[i].destroyed)
                         yield return t;
                 }
             }
@@ -105,7 +104,7 @@ namespace UnityEngine
 
         internal static void SyncTree(GameObject go)
         {
-            foreach (var b in go.Tree(true).SelectMany(g => g.components).OfType<Behaviour>().ToArray())
+            foreach (var b in go.GetComponentsInChildren<Behaviour>(true))
                 Sync(b);
         }
 
@@ -184,6 +183,7 @@ namespace UnityEngine
             }
             if (method == null)
                 return;
+            s_Sent++;
             try
             {
                 if (method.Invoke(b, arg == null ? null : new[] { arg }) is System.Collections.IEnumerator routine)

@@ -117,7 +117,7 @@ namespace UnityEngine
             return default;
         }
 
-        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(go => go.GetComponents<T>()).ToArray();
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(go => go.components).Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInParent<T>()
         {

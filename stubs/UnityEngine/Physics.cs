@@ -33,8 +33,8 @@ namespace UnityEngine
 
         internal static void Check()
         {
-            var boxes = EngineLoop.SceneRoots.SelectMany(g => g.GetComponentsInChildren<BoxCollider>())
-                .Where(c => c.enabled).Select(c => (collider: c, box: c.bounds)).OrderBy(x => x.box.min.x).ToArray();
+            var boxes = EngineLoop.FindAll<BoxCollider>().Where(c => c.enabled)
+                .Select(c => (collider: c, box: c.bounds)).OrderBy(x => x.box.min.x).ToArray();
             var touching = new HashSet<(Collider, Collider)>();
             var entered = new List<(Collider, Collider)>();
             for (int i = 0; i < boxes.Length; i++)
