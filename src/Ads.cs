@@ -8,10 +8,6 @@ public static class Ads
 {
     public static void ShowVideo(Action<ShowResult> onDone)
     {
-        Advertisement.Show(result =>
-        {
-            if (onDone != null)
-                onDone(result);
-        });
+        Advertisement.Show(onDone);
     }
 }

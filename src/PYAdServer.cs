@@ -38,8 +38,7 @@ public class PYAdServer : ValueManager<PYAdServer, PYAdServer.AdType, PYAdData>
     {
         Ads.ShowVideo(result =>
         {
-            var finished = result == ShowResult.Finished;
-            if (finished)
+            if (result == ShowResult.Finished)
                 Constants.AD_REWARD_HANDLE(type);
         });
     }
