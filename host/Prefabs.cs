@@ -31,11 +31,13 @@ namespace Host
             }
             Prefab("Effects/Rain").AddComponent<ParticleSystem>();
 
-            Section("Static", s => { Block(Obj("BLOCK", s, -250, 150)); Block(Obj("BLOCK", s, 200, -150)); Group<ConsumableGroup>(s, foodPrefab, 3, Arrangement.Horizontal, 0, 300); });
-            Section("Static", s => { Group<ObstacleGroup>(s, blockPrefab, 3, Arrangement.Horizontal, 0, 0); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Vertical, 320, 0); });
-            Section("Static", s => { Group<ConsumableGroup>(s, foodPrefab, 4, Arrangement.Vertical, -200, 0); Block(Obj("BLOCK", s, 200, 100)); });
-            Section("Static", s => { Group<ConsumableGroup>(s, coinPrefab, 5, Arrangement.Vertical, 0, 0); Block(Obj("BLOCK", s, -250, 0)); Block(Obj("BLOCK", s, 250, 0)); });
-            Section("Static", s => { KillZone(s, -430); KillZone(s, 430); Block(Obj("BLOCK", s, 0, 0)); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 250); });
+            // Every static section holds snacks and coins, so the low-health and coin spawns, which draw
+            // from the top five by count, always bring some.
+            Section("Static", s => { Block(Obj("BLOCK", s, -250, 150)); Block(Obj("BLOCK", s, 200, -150)); Group<ConsumableGroup>(s, foodPrefab, 3, Arrangement.Horizontal, 0, 300); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Horizontal, -100, -300); });
+            Section("Static", s => { Group<ObstacleGroup>(s, blockPrefab, 3, Arrangement.Horizontal, 0, 0); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Vertical, 320, 0); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 300); });
+            Section("Static", s => { Group<ConsumableGroup>(s, foodPrefab, 4, Arrangement.Vertical, -200, 0); Block(Obj("BLOCK", s, 200, 100)); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Horizontal, 200, -250); });
+            Section("Static", s => { Group<ConsumableGroup>(s, coinPrefab, 5, Arrangement.Vertical, 0, 0); Block(Obj("BLOCK", s, -250, 0)); Block(Obj("BLOCK", s, 250, 0)); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 350); });
+            Section("Static", s => { KillZone(s, -430); KillZone(s, 430); Block(Obj("BLOCK", s, 0, 0)); Group<ConsumableGroup>(s, foodPrefab, 2, Arrangement.Horizontal, 0, 250); Group<ConsumableGroup>(s, coinPrefab, 3, Arrangement.Horizontal, 0, -250); });
 
             // Per mechanic, what its sections hold (m mirrors x, r reverses), for BR_ObstacleManager to sort.
             var mechanics = new (string name, Action<GameObject, float, bool> fill)[]
@@ -48,9 +50,23 @@ namespace Host
                 ("Splitters", (s, m, r) => { var split = Obj("Splitter", s, 0, 0); Add<E_HandSplit>(split, "SplitCount", 2, "m_Group", Group<EnemyGroup>(split, enemyPrefab, 2, Arrangement.Horizontal, 0, 0)); }),
                 ("ChainHands", (s, m, r) => Add<E_HandChain>(Obj("Chain", s, 0, 0), "count", 3, "reverse", r)),
                 ("DashHands", (s, m, r) => Set(Hand(Obj("E_INVISIBLE_HAND_DASH", s, -400 * m, 0), typeof(E_HandDashInvisible), typeof(E_Swipe)).GetComponent<E_Swipe>(), "invisible", true)),
-                ("PerimeterHands", (s, m, r) => Hand(Obj("Perimeter", s, -400 * m, -150), typeof(E_Perimeter))),
+                ("PerimeterHands", (s, m, r) =>
+                {
+                    Hand(Obj("Perimeter", s, -400 * m, -150), typeof(E_Perimeter));
+                    var formation = Add<BR_Enemy_Formation>(Obj("Formation", s, 0, 250), "spriteAll", Spr("SPRITES/HANDS/HAND_1"));
+                    Hand(Obj("ZLine", formation.gameObject, 400 * m, 0), typeof(E_ZLine));
+                }),
                 ("TallBlocks", (s, m, r) => Block(Obj("BLOCK", Obj("Tall", s, -200 * m, 0, typeof(E_FallingBlocker)), 0, 0))),
-                ("Giants", (s, m, r) => { var slam = Obj("Slam", s, 100 * m, 0); Hand(Obj("Hand", slam, 0, 0)); slam.AddComponent<E_HandSlam>(); }),
+                ("Giants", (s, m, r) =>
+                {
+                    var duo = Obj("GiantDuo", s, 0, 0, typeof(E_Giant_Punch_Duo));
+                    foreach (var side in new[] { "Left", "Right" })
+                    {
+                        var slam = Obj(side, duo, 0, 0);
+                        Hand(Obj("Hand", slam, 0, 0));
+                        slam.AddComponent<E_HandSlam>();
+                    }
+                }),
                 ("TackleRing", (s, m, r) => { var ring = Obj("TR", s, -300 * m, 0); Sprite(Obj("Back", ring), null); Sprite(Obj("Front", ring), null); Block(ring, typeof(E_TackleRingBlocker), "TR.F", "TR"); }),
                 ("CircularTraps", (s, m, r) => { var trap = Obj("Trap", s, 0, 0); Group<EnemyGroup>(trap, enemyPrefab, 4, Arrangement.Clump, 0, 0); trap.AddComponent<E_CircularTrap>(); }),
                 ("Rotators", (s, m, r) => Group<EnemyGroup>(s, enemyPrefab, 3, Arrangement.Clump, 0, 0).gameObject.AddComponent<RotateGroup>()),
@@ -96,12 +112,12 @@ namespace Host
             return go;
         }
 
-        /// <summary>A hand (BR_Enemy with its sprite and box), plus behaviours.</summary>
+        /// <summary>A hand (BR_Enemy with its sprite and box, its renderer saved), plus behaviours.</summary>
         static GameObject Hand(GameObject go, params Type[] behaviours)
         {
-            Sprite(go, Spr("SPRITES/HANDS/HAND_1"));
+            var sr = Sprite(go, Spr("SPRITES/HANDS/HAND_1"));
             Box(go, new Vector3(100, 100, 20));
-            go.AddComponent<BR_Enemy>();
+            Add<BR_Enemy>(go, "_sr", sr);
             foreach (var b in behaviours) go.AddComponent(b);
             return go;
         }

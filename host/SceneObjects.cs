@@ -12,8 +12,8 @@ namespace Host
     /// </summary>
     public static partial class Scene
     {
-        /// <summary>Field distance between two yard marks (10 yards).</summary>
-        const float MarkGap = 230;
+        /// <summary>Field distance between two yard marks (10 yards), so a section (920 high) spans the 20 yards the stages count per section.</summary>
+        const float MarkGap = 460;
         const int MarkCount = 8;
 
         static GameObject BuildScene()

@@ -61,6 +61,7 @@ public enum SectionMechanicStageOrder
     TackleRing,
     CircularTraps,
     Rotators,
+    Dynamic,
 }
 
 public enum SortingMode

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using Host;
+using SYLELIX;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -30,6 +31,7 @@ namespace Game.Tests
         public void Dispose()
         {
             Store.Paid = false;
+            SingletonSO<BRTestSettings>.Instance.playerInvincible = false;
             if (Directory.Exists(folder)) Directory.Delete(folder, true);
         }
 

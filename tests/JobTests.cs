@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Spine.Unity;
 using SYLELIX;
@@ -26,7 +27,7 @@ namespace Game.Tests
         {
             Run("press ButtonPlay");
             Player.SetInvincible(0);
-            Run("frames 400");
+            Run("frames 800");
             var screen = Show();
             Assert.Contains("[Game]", screen);
             Assert.True(Game.yards > 90, "yards " + Game.yards);
@@ -132,7 +133,7 @@ namespace Game.Tests
             Assert.Equal("2", Game.stages.newStage.GetComponentInChildren<Text>().text);
             Assert.Contains("banner: REWARD!", screen);
             Assert.Contains("reward: BLUE", screen);
-            Assert.Contains(Coins, StageRewards);
+            Assert.Contains(Coins - Game.coins, StageRewards);
             Assert.True(CostumeManager.Get("BLUE").isUnlocked);
             // Yard labels climb to half a stage and count back down.
             Assert.All(Game.GetComponentsInChildren<P_GameMark>(), m => Assert.InRange(int.Parse(m.labels[0].text), 0, 150));
@@ -141,27 +142,31 @@ namespace Game.Tests
         [Fact]
         public void J08_Enemies_MoveByTheirBehaviours()
         {
-            Run("press ButtonPlay", "frames 2");
-            var manager = BR_ObstacleManager.Instance;
-            // A section of each mechanic with a behaviour, beside the field and about to come into view.
-            var sections = manager.sectionsByMechanic.Select(d => d.Sections.FirstOrDefault())
-                .Where(s => s != null && (s.GetComponentInChildren<E_Behaviour>(true) != null || s.GetComponentInChildren<RotateGroup>(true) != null))
-                .Select((prefab, i) =>
-                {
-                    var s = manager.Spawn(prefab);
-                    s.transform.position = new Vector3(2000 * (i + 1), Player.transform.position.y + 800, 0);
-                    return s;
-                }).ToList();
-            // Where each unit is in its section, how it is turned (Rotators) and how it shows (fading hands).
-            string[] Places(BR_FieldSection s) => s.GetComponentsInChildren<Transform>()
-                .Select(t => "" + (t.position - s.transform.position) + t.localEulerAngles + t.GetComponent<SpriteRenderer>()?.color).ToArray();
-            var before = sections.Select(Places).ToList();
-            Run("frames 70");
-            var moved = sections.Select((s, i) => !before[i].SequenceEqual(Places(s))).ToList();
-            Run("frames 70");
-            Assert.NotEmpty(sections);
-            for (int i = 0; i < sections.Count; i++)
-                Assert.True(moved[i] || !before[i].SequenceEqual(Places(sections[i])), sections[i].Mechanic + " did not move");
+            // The game's own debug switch lets one run pass every stage (Fixture.Dispose clears it).
+            SingletonSO<BRTestSettings>.Instance.playerInvincible = true;
+            Run("press ButtonPlay");
+            var stages = SingletonSO<BRStageConfig>.Instance.StageConfigs;
+            // Where the hands and blockers of the current stage's mechanic's sections, and their
+            // parts, are in them, and how they show (fading hands).
+            Dictionary<BR_FieldSection, string[]> Places(SectionMechanic mechanic) => Game.GetComponentsInChildren<BR_FieldSection>()
+                .Where(s => s.Mechanic == mechanic)
+                .ToDictionary(s => s, s => s.GetComponentsInChildren<Component>().Where(c => c is BR_Enemy || c is BR_Obstacle)
+                    .SelectMany(c => c.GetComponentsInChildren<Transform>())
+                    .Select(t => "" + (t.position - s.transform.position) + t.GetComponent<SpriteRenderer>()?.color).ToArray());
+            var moved = new HashSet<SectionMechanic>();
+            for (int i = 0; i < 40000 && Game.stages.CurrentStageNumber <= stages.Count; i += 10)
+            {
+                var mechanic = Game.stages.CurrentStage.Mechanic;
+                var before = Places(mechanic);
+                Run("frames 10");
+                if (Places(mechanic).Any(o => before.TryGetValue(o.Key, out var b) && !b.SequenceEqual(o.Value)))
+                    moved.Add(mechanic);
+            }
+            Assert.True(Game.isStarted);
+            // Every mechanic whose sections hold a behaviour (E_FallingBlocker holds none).
+            var behaving = stages.Select(o => o.Mechanic).Where(m => BR_ObstacleManager.Instance.GetSections(m)
+                .Any(s => s.GetComponentInChildren<E_Behaviour>(true) != null || s.GetComponentInChildren<RotateGroup>(true) != null));
+            Assert.Equal(string.Join(" ", behaving), string.Join(" ", stages.Select(o => o.Mechanic).Where(moved.Contains)));
         }
 
         [Fact]
@@ -251,7 +256,7 @@ namespace Game.Tests
             first.req.type = RR.RequirementType.TotalYards;
             first.req.value = 10;
             Run("press ButtonBack");
-            RunAndHit("ButtonPlay", 60);
+            RunAndHit("ButtonPlay", 120);
             Assert.True(first.isUnlocked);
             Assert.Equal(SingletonSO<BRConfig>.Instance.challengeReward, Coins);
             Run("press ButtonBack", "press ButtonDaily");
@@ -392,6 +397,8 @@ namespace Game.Tests
             Assert.Contains(manager.sectionsByMechanic, d => d.Mechanic == SectionMechanic.Punchers && d.Sections.Count > 0);
             Assert.Equal(manager.sectionsByFood.Select(s => s.foodCount).OrderByDescending(n => n), manager.sectionsByFood.Select(s => s.foodCount));
             Assert.Equal(manager.sectionsByCoin.Select(s => s.coinCount).OrderByDescending(n => n), manager.sectionsByCoin.Select(s => s.coinCount));
+            // Low-health and coin spawns draw from the top five.
+            Assert.All(manager.sectionsByFood.Take(5).Concat(manager.sectionsByCoin.Take(5)), s => Assert.True(s.foodCount > 0 && s.coinCount > 0));
             // Groups were respawned with their items.
             Assert.All(manager.sectionPrefabs.SelectMany(s => s.GetComponentsInChildren<ItemGroup>(true)), g => Assert.Equal(g.count, g.transform.childCount));
             Assert.All(manager.obstacleSprites, d => Assert.Contains(d.Sprites, s => s.name == "BLOCK_" + d.Color));
@@ -401,8 +408,9 @@ namespace Game.Tests
             var costumes = SingletonSO<BRCostumeConfig>.Instance.costumeItems;
             Assert.Equal("RED", costumes[0].title);
             Assert.Contains(costumes, c => c.title == "GOLD" && c.productId == "skin_brl_1" && c.value == 2);
-            Assert.Equal(new[] { SectionMechanic.Static, SectionMechanic.Punchers, SectionMechanic.Chasers, SectionMechanic.JumpBlocks },
-                SingletonSO<BRStageConfig>.Instance.StageConfigs.Select(c => c.Mechanic));
+            // One stage per mechanic, in stage order.
+            Assert.Equal(Util.GetEnumValues<SectionMechanicStageOrder>().Select(o => o.ToString()),
+                SingletonSO<BRStageConfig>.Instance.StageConfigs.Select(c => c.Mechanic.ToString()));
             Assert.NotEmpty(SingletonSO<BRConfig>.Instance.trophySprites);
         }
     }

@@ -15,9 +15,9 @@ namespace Game.Tests
         [Fact]
         public void YardsAndPositions()
         {
-            // One mark gap (230) is 10 yards; positions count from the starting point.
-            Assert.Equal(10, Game.POSITION_TO_YARDS(230));
-            Assert.Equal(575f, Game.YARDS_TO_DISTANCE(25));
+            // One mark gap (460) is 10 yards; positions count from the starting point.
+            Assert.Equal(10, Game.POSITION_TO_YARDS(460));
+            Assert.Equal(1150f, Game.YARDS_TO_DISTANCE(25));
             foreach (var yards in new[] { 0, 7, 150, 300 })
                 Assert.Equal(yards, Game.POSITION_TO_YARDS(Game.YARDS_TO_DISTANCE(yards)));
             var start = Game.YARDS_TO_POSITION(0);
@@ -25,7 +25,7 @@ namespace Game.Tests
 
             Run("press ButtonPlay", "frames 90");
             Assert.Equal(Game.POSITION_TO_YARDS(Game.position), Game.yards);
-            Assert.InRange(Game.yards, 20, 30);
+            Assert.InRange(Game.yards, 10, 15);
         }
 
         [Fact]
@@ -77,8 +77,8 @@ namespace Game.Tests
             Assert.Contains(Coins, StageRewards);
             Assert.True(CostumeManager.Get("BLUE").isUnlocked);
 
-            // Configs cycle: stage 5 is stage 1's again; the costume reward is given once only.
-            for (int i = 0; i < 3; i++) { stages.Next(); stages.CalibrateStage(); }
+            // Configs cycle: stage 17 is stage 1's again; the costume reward is given once only.
+            for (int i = 0; i < 15; i++) { stages.Next(); stages.CalibrateStage(); }
             Assert.Same(SingletonSO<BRStageConfig>.Instance.StageConfigs[0], stages.CurrentStage);
             Restart();
             CostumeManager.Instance.OnUnlock += c => Assert.Fail("unlocked again: " + c.title);
@@ -294,7 +294,7 @@ namespace Game.Tests
             Run("press ButtonRestart", "frames 30");
             Hit();
             Assert.Equal(GameVals.Get<int>(GV.HIGHSCORE), run.Progress);
-            Assert.InRange(total.Progress, run.Progress + 5, run.Progress + 12);
+            Assert.InRange(total.Progress, run.Progress + 2, run.Progress + 6);
         }
 
         [Fact]

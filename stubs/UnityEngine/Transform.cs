@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Transform and RectTransform (no engine here): hierarchy and positions; rotation and scale are stored, not applied.
+// Stand-in for Unity's UnityEngine.Transform and RectTransform (no engine here): hierarchy and positions; of rotation only the parents' z turn is applied (to child positions), scale is stored, not applied.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -16,11 +16,17 @@ namespace UnityEngine
 
         public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 
-        /// <summary>World position: the parent's world position plus localPosition.</summary>
+        /// <summary>World position: the parent's world position plus localPosition turned by the parents' z rotation.</summary>
         public Vector3 position
         {
-            get { return m_Parent == null ? m_LocalPosition : m_Parent.position + m_LocalPosition; }
-            set { m_LocalPosition = m_Parent == null ? value : value - m_Parent.position; }
+            get { return m_Parent == null ? m_LocalPosition : m_Parent.position + TurnZ(m_LocalPosition, m_Parent.eulerAngles.z); }
+            set { m_LocalPosition = m_Parent == null ? value : TurnZ(value - m_Parent.position, -m_Parent.eulerAngles.z); }
+        }
+
+        static Vector3 TurnZ(Vector3 v, float degrees)
+        {
+            float cos = Mathf.Cos(degrees * Mathf.Deg2Rad), sin = Mathf.Sin(degrees * Mathf.Deg2Rad);
+            return new Vector3(v.x * cos - v.y * sin, v.x * sin + v.y * cos, v.z);
         }
 
         public Vector3 localEulerAngles { get { return m_LocalEulerAngles; } set { m_LocalEulerAngles = value; } }
