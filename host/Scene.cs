@@ -158,7 +158,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>Adds T and sets its fields or properties from name/value pairs.</summary>
+        /// <summary>Adds T and sets its fields from name/value pairs.</summary>
         static T Add<T>(GameObject go, params object[] fields) where T : Component
         {
             var c = go.AddComponent<T>();
@@ -166,7 +166,7 @@ namespace Host
             return c;
         }
 
-        /// <summary>Sets fields or properties of c from name/value pairs.</summary>
+        /// <summary>Sets fields of c from name/value pairs.</summary>
         static void Fields(Component c, params object[] fields)
         {
             for (int i = 0; i < fields.Length; i += 2)
@@ -174,8 +174,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Sets a field (public or [SerializeField] private, declared anywhere up the hierarchy) or
-        /// property, as the inspector would; arrays and lists convert into each other.
+        /// Sets a field (public or [SerializeField] private, declared anywhere up the hierarchy), as
+        /// the inspector would; arrays and lists convert into each other.
         /// </summary>
         public static void Set(object target, string name, object value)
         {
@@ -184,8 +184,6 @@ namespace Host
             {
                 var f = t.GetField(name, flags);
                 if (f != null) { f.SetValue(target, Convert(value, f.FieldType)); return; }
-                var p = t.GetProperty(name, flags);
-                if (p != null && p.CanWrite) { p.SetValue(target, Convert(value, p.PropertyType)); return; }
             }
             throw new MissingMemberException(target.GetType().Name, name);
         }
@@ -211,7 +209,7 @@ namespace Host
 
         static Sprite Spr(string path)
         {
-            return Resources.Load<Sprite>(path) ?? Resources.Load<Sprite>("_OTHER/WHITE");
+            return Resources.Load<Sprite>(path);
         }
 
         static Text Txt(string name, GameObject parent, string text = "")

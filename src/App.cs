@@ -90,12 +90,10 @@ public class App : SingletonMono<App>
     }
 
     /// <summary>
-    /// Resumes an ended run; ignored while a run goes on, so one ad cannot continue twice.
+    /// Resumes an ended run.
     /// </summary>
     public void GameContinue(bool byAd)
     {
-        if (game.isStarted)
-            return;
         game.GameContinue(byAd);
     }
 
@@ -117,7 +115,7 @@ public class App : SingletonMono<App>
     void DressPlayer()
     {
         var costume = CostumeManager.Instance.SelectedCostume;
-        if (costume != null && game != null)
+        if (costume != null)
             game.player.SetSkin(costume.skinName);
     }
 

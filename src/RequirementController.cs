@@ -19,7 +19,6 @@ public class RequirementController : SingletonMono<RequirementController>
     protected override void OnInitialize()
     {
         var game = SingletonMono<App>.Instance.game;
-        if (game == null) return;
         game.OnYardsChanged += yards => Feed(RR.RequirementType.RunYards, yards, true);
         game.OnYardsChangedDifference += difference =>
         {

@@ -7,8 +7,7 @@ using SYLELIX;
 /// <summary>
 /// A keyed value store kept in PlayerPrefs under the manager's class name. IEncodable values are
 /// saved with Encode (null means not saved) and restored with Decode into the item already set
-/// under that key; ints, bools, strings and enums come back with their own type; other values are
-/// saved as JSON and restored into the item already set.
+/// under that key; ints, bools, strings and enums come back with their own type.
 /// </summary>
 public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : ValueManager<TSelf, TKey, TValue>
 {
@@ -68,7 +67,7 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
             else if (value != null)
             {
                 type = value.GetType().FullName;
-                text = Saver.Write(value, value.GetType());
+                text = Saver.Write(value);
             }
             if (text == null) continue;
             saved.keys.Add(Convert.ToString(pair.Key, CultureInfo.InvariantCulture));
@@ -98,8 +97,6 @@ public class ValueManager<TSelf, TKey, TValue> : Singleton<TSelf> where TSelf : 
                 var value = PYUtil.ParseAs(saved.values[n], type);
                 if (value is TValue) Store((TKey)key, (TValue)value);
             }
-            else if (current != null)
-                JsonUtility.FromJsonOverwrite(saved.values[n], current);
         }
     }
 

@@ -18,7 +18,6 @@ namespace Game.Tests
             Assert.StartsWith("[Home]", screen);
             Assert.Contains("T_Coin \"0\"", screen);
             Assert.Contains("T_Record \"0 YD.\"", screen);
-            Assert.IsType<UIHome>(UI.Current);
         }
 
         [Fact]
@@ -268,11 +267,13 @@ namespace Game.Tests
             Assert.True(count > 0);
             Assert.Equal(count, Show().Split("T_Locked \"LOCKED\"").Length - 1);
             Assert.Contains("T_Number \"1\"", Show());
-            TrophyManager.Instance.UnlockNext();
-            TrophyManager.Instance.UnlockNext();
-            Assert.Equal(2 * SingletonSO<BRConfig>.Instance.trophyReward, Coins);
+            // Completing the day's challenges unlocks the first trophy.
+            foreach (var challenge in ChallengeManager.Instance.items)
+                RequirementController.Instance.Feed(challenge.req.type, challenge.req.value);
+            Assert.True(TrophyManager.Instance.items[0].isUnlocked);
+            Assert.Equal(3 * SingletonSO<BRConfig>.Instance.challengeReward + SingletonSO<BRConfig>.Instance.trophyReward, Coins);
             Run("press ButtonBack", "press ButtonTrophy");
-            Assert.Equal(count - 2, Show().Split("T_Locked \"LOCKED\"").Length - 1);
+            Assert.Equal(count - 1, Show().Split("T_Locked \"LOCKED\"").Length - 1);
         }
 
         [Fact]

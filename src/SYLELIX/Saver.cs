@@ -7,7 +7,7 @@ namespace SYLELIX
 {
 	/// <summary>
 	/// Typed values and lists in PlayerPrefs. Numbers, bools, strings and enums are stored as
-	/// invariant text, other types as JSON; lists go through JsonHelper.
+	/// invariant text; lists go through JsonHelper.
 	/// </summary>
 	public static class Saver
 	{
@@ -18,12 +18,12 @@ namespace SYLELIX
 		{
 			if (!PlayerPrefs.HasKey(key)) return default(T);
 			var text = PlayerPrefs.GetString(key);
-			return IsPlain(typeof(T)) ? text.Parse<T>() : JsonUtility.FromJson<T>(text);
+			return text.Parse<T>();
 		}
 
 		public static void Set<T>(string key, T value)
 		{
-			PlayerPrefs.SetString(key, Write(value, typeof(T)));
+			PlayerPrefs.SetString(key, Write(value));
 		}
 
 		public static void SetList<T>(string key, List<T> list)
@@ -52,10 +52,10 @@ namespace SYLELIX
 			PlayerPrefs.DeleteKey(key);
 		}
 
-		/// <summary>Numbers, bools, strings and enums as invariant text; anything else as JSON.</summary>
-		internal static string Write(object value, Type t)
+		/// <summary>Numbers, bools, strings and enums as invariant text.</summary>
+		internal static string Write(object value)
 		{
-			return IsPlain(t) ? Convert.ToString(value, CultureInfo.InvariantCulture) : JsonUtility.ToJson(value);
+			return Convert.ToString(value, CultureInfo.InvariantCulture);
 		}
 
 		internal static bool IsPlain(Type t)

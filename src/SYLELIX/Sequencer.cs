@@ -20,15 +20,11 @@ namespace SYLELIX
 		}
 
 		/// <summary>
-		/// Runs action after delay seconds; with repeat above 0 it runs again every repeat seconds
-		/// until killed.
+		/// Runs action once after delay seconds; the callers pass no repeat.
 		/// </summary>
 		public static TSequence Invoke(Action action, float delay, float repeat = 0)
 		{
-			var sequence = Sequence().Wait(delay);
-			if (repeat <= 0) return sequence.Append(action);
-			sequence.LoopFromHere();
-			return sequence.Append(action).Repeat(repeat, -1);
+			return Sequence().Wait(delay).Append(action);
 		}
 	}
 

@@ -17,7 +17,7 @@ namespace SYLELIX
 		}
 
 		readonly List<Step> steps = new List<Step>();
-		int index, loopFrom, runsLeft = 1;
+		int index, runsLeft = 1;
 		float time, interval;
 		bool started, inInterval;
 
@@ -55,14 +55,6 @@ namespace SYLELIX
 			IsAlive = false;
 		}
 
-		/// <summary>
-		/// Repeats restart at the next step appended instead of the first (Invoke's initial delay).
-		/// </summary>
-		internal void LoopFromHere()
-		{
-			loopFrom = steps.Count;
-		}
-
 		internal void Tick(float deltaTime)
 		{
 			time += deltaTime;
@@ -73,15 +65,15 @@ namespace SYLELIX
 					if (time < interval) return;
 					time -= interval;
 					inInterval = false;
-					index = loopFrom;
+					index = 0;
 				}
 				if (index >= steps.Count)
 				{
 					if (runsLeft > 0) runsLeft--;
-					if (runsLeft == 0 || loopFrom >= steps.Count) { Kill(); return; }
+					if (runsLeft == 0) { Kill(); return; }
 					inInterval = true;
 					// A run that takes no time at all restarts once per frame, not endlessly.
-					if (interval <= 0 && steps.Skip(loopFrom).Sum(o => o.duration) <= 0) { time = 0; return; }
+					if (interval <= 0 && steps.Sum(o => o.duration) <= 0) { time = 0; return; }
 					continue;
 				}
 				var step = steps[index];

@@ -8,30 +8,26 @@ namespace SYLELIX
 	/// <summary>
 	/// Screen switcher. One UIView is shown at a time, and the views it replaced make a history
 	/// for Back. Popups open over the current view. Views and popups are looked up in the scene's
-	/// UILoader (its views, then its whole tree, inactive objects included), then under any Canvas.
+	/// UILoader (its views, then its whole tree, inactive objects included).
 	/// On first use, every ILoadable under the UILoader is loaded once.
 	/// </summary>
 	public static class UI
 	{
 		static UILoader loader;
 		static readonly List<UIView> history = new List<UIView>();
-		/// <summary>Open popups and their layers.</summary>
-		static readonly Dictionary<GameObject, string> popups = new Dictionary<GameObject, string>();
 
 		/// <summary>The view on screen; null before the first Show.</summary>
-		public static UIView Current { get; private set; }
+		static UIView Current { get; set; }
 
 		/// <summary>
 		/// Hides the shown view (and any other UILoader view still on) and shows T's view. Unless T's
 		/// view is already in the history, the hidden view is added to it; otherwise the history is
-		/// cut back to before T's view. A T that is not a view opens as a popup.
+		/// cut back to before T's view.
 		/// </summary>
-		public static T Show<T>() where T : Component
+		public static T Show<T>() where T : UIView
 		{
-			var target = Find<T>();
-			if (target == null) return null;
-			var view = target as UIView ?? target.GetComponent<UIView>();
-			if (view == null) return Open(target, null, false);
+			var view = Find<T>();
+			if (view == null) return null;
 			if (view != Current || !view.gameObject.activeSelf)
 			{
 				int i = history.IndexOf(view);
@@ -39,17 +35,17 @@ namespace SYLELIX
 				else if (Current != null && Current != view) history.Add(Current);
 				Switch(view);
 			}
-			return target;
+			return view;
 		}
 
 		/// <summary>
 		/// Opens T as a popup over the current view, last (on top) under the object named layer if
-		/// there is one. With exclusive, the popups already open on that layer are hidden first.
+		/// there is one. exclusive is not acted on; the only caller passes false.
 		/// </summary>
 		public static T Show<T>(string layer, bool exclusive) where T : Component
 		{
 			var target = Find<T>();
-			return target == null ? null : Open(target, layer, exclusive);
+			return target == null ? null : Open(target, layer);
 		}
 
 		/// <summary>Shows the previous view of the history; does nothing when it is empty.</summary>
@@ -66,7 +62,6 @@ namespace SYLELIX
 		public static void Hide(GameObject go)
 		{
 			Init();
-			popups.Remove(go);
 			if (Current != null && Current.gameObject == go) Current = null;
 			if (go.activeSelf) SetShown(go, false);
 		}
@@ -81,17 +76,13 @@ namespace SYLELIX
 			SetShown(view.gameObject, true);
 		}
 
-		static T Open<T>(T popup, string layer, bool exclusive) where T : Component
+		static T Open<T>(T popup, string layer) where T : Component
 		{
 			var go = popup.gameObject;
-			if (exclusive)
-				foreach (var p in popups.Where(p => p.Value == layer && p.Key != go).Select(p => p.Key).ToList())
-					Hide(p);
 			var parent = layer == null || loader == null ? null
 				: loader.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == layer);
 			if (parent != null && go.transform.parent != parent) go.transform.SetParent(parent);
 			go.transform.SetAsLastSibling();
-			popups[go] = layer;
 			SetShown(go, true);
 			return popup;
 		}
@@ -123,17 +114,9 @@ namespace SYLELIX
 				var c = v.GetComponent<T>();
 				if (c != null) return c;
 			}
-			var roots = new List<Component>();
-			if (loader != null) roots.Add(loader);
-			roots.AddRange(UnityEngine.Object.FindObjectsOfType<Canvas>());
-			foreach (var root in roots)
-			{
-				var found = root.GetComponentsInChildren<T>(true);
-				if (found.Length > 0) return found[0];
-			}
-			var active = UnityEngine.Object.FindObjectOfType<T>();
-			if (active == null) Debug.LogError("[UI] not found: " + typeof(T).Name);
-			return active;
+			if (loader == null) return null;
+			var found = loader.GetComponentsInChildren<T>(true);
+			return found.Length > 0 ? found[0] : null;
 		}
 
 		/// <summary>
@@ -147,7 +130,6 @@ namespace SYLELIX
 			if (found == null) return;
 			loader = found;
 			history.Clear();
-			popups.Clear();
 			Current = null;
 			foreach (var loadable in loader.GetComponentsInChildren<MonoBehaviour>(true).OfType<ILoadable>())
 				loadable.Load();

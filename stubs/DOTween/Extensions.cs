@@ -88,14 +88,12 @@ namespace DG.Tweening
             return t;
         }
 
-        static Vector3 Lerp(Vector3 a, Vector3 b, float p) => a + (b - a) * p;
-
         public static TweenerCore<Vector3, Vector3, VectorOptions> DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
             return To<Vector3, Vector3, VectorOptions>(target, duration, () =>
             {
                 var start = target.localPosition;
-                return p => target.localPosition = Lerp(start, endValue, p);
+                return p => target.localPosition = Vector3.Lerp(start, endValue, p);
             });
         }
 

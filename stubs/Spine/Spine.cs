@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (spine-csharp): skins, setup pose and animation names are kept; nothing is drawn or animated.
+// Stand-in for the Spine runtime (spine-csharp): skins are kept; nothing is drawn or animated.
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
@@ -39,8 +39,6 @@ namespace Spine
     {
         public SkeletonData Data { get; }
         public Skin Skin { get; private set; }
-        /// <summary>Attachments set at run time (slot name to attachment name); the setup pose has none.</summary>
-        public Dictionary<string, string> Attachments { get; } = new Dictionary<string, string>();
 
         public Skeleton(SkeletonData data)
         {
@@ -60,35 +58,20 @@ namespace Spine
 
         public void SetSlotsToSetupPose()
         {
-            Attachments.Clear();
-        }
-    }
-
-    public class Animation
-    {
-        public string Name { get; }
-
-        public Animation(string name)
-        {
-            Name = name;
         }
     }
 
     public class TrackEntry
     {
-        public Animation Animation { get; internal set; }
-        public bool Loop { get; set; }
         public float MixDuration { get; set; }
     }
 
     public class AnimationState
     {
-        readonly Dictionary<int, TrackEntry> m_Tracks = new Dictionary<int, TrackEntry>();
-
-        /// <summary>Makes the named animation the current one of the track.</summary>
+        /// <summary>A new entry for the track; nothing is played.</summary>
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            return m_Tracks[trackIndex] = new TrackEntry { Animation = new Animation(animationName), Loop = loop };
+            return new TrackEntry();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Spine.Unity
             Initialize(false);
         }
 
-        /// <summary>Builds the skeleton from the data asset; overwrite rebuilds it (skin and attachments reset).</summary>
+        /// <summary>Builds the skeleton from the data asset; overwrite rebuilds it (skin reset).</summary>
         public virtual void Initialize(bool overwrite)
         {
             if (m_Valid && !overwrite)
@@ -75,8 +75,6 @@ namespace Spine.Unity.Modules
         {
             if (m_Renderer == null)
                 Initialize();
-            if (m_Renderer != null && sprite != null)
-                m_Renderer.skeleton.Attachments[slot] = sprite.name;
         }
     }
 }

@@ -34,9 +34,4 @@ namespace UnityEngine
     public sealed class ExecuteInEditMode : Attribute
     {
     }
-
-    [AttributeUsage(AttributeTargets.Class)]
-    public sealed class DisallowMultipleComponent : Attribute
-    {
-    }
 }

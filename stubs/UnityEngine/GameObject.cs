@@ -72,11 +72,6 @@ namespace UnityEngine
             }
             if (typeof(Transform).IsAssignableFrom(type))
                 return null;
-            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
-            {
-                Debug.LogError("Can't add " + type.Name + " to " + name + ": it allows one per object.");
-                return null;
-            }
             var c = (Component)Activator.CreateInstance(type, true);
             Attach(c);
             if (c is Behaviour b)

@@ -116,21 +116,20 @@ namespace UnityEngine
 
     /// <summary>
     /// A running routine: null waits a frame, WaitForSeconds waits on scaled time (timed per yield,
-    /// so one instance can be shared), a nested IEnumerator runs to its end first, a Coroutine is waited for.
+    /// so one instance can be shared), a nested IEnumerator runs to its end first.
     /// </summary>
     public sealed class Coroutine : YieldInstruction
     {
         readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool done;
         float m_ResumeAt;
-        Coroutine m_WaitFor;
         int m_Frame;
 
         internal Coroutine(IEnumerator routine) { m_Stack.Push(routine); }
 
         internal void Step()
         {
-            if (done || m_Frame == Time.frameCount || Time.time < m_ResumeAt || (m_WaitFor != null && !m_WaitFor.done))
+            if (done || m_Frame == Time.frameCount || Time.time < m_ResumeAt)
                 return;
             Advance();
         }
@@ -138,7 +137,6 @@ namespace UnityEngine
         internal void Advance()
         {
             m_Frame = Time.frameCount;
-            m_WaitFor = null;
             m_ResumeAt = 0;
             try
             {
@@ -157,9 +155,6 @@ namespace UnityEngine
                             continue;
                         case WaitForSeconds wait:
                             m_ResumeAt = Time.time + wait.seconds;
-                            return;
-                        case Coroutine other:
-                            m_WaitFor = other;
                             return;
                         default:
                             return;

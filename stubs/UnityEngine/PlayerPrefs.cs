@@ -28,9 +28,6 @@ namespace UnityEngine
 
         static Store Values => s_Store ?? (s_Store = File.Exists(FilePath) ? JsonConvert.DeserializeObject<Store>(File.ReadAllText(FilePath)) ?? new Store() : new Store());
 
-        /// <summary>Host-facing: forgets the values in memory and reads the file again (a restart).</summary>
-        public static void Reload() => s_Store = null;
-
         static void Write()
         {
             Directory.CreateDirectory(s_Folder);

@@ -15,8 +15,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276, Mouse0 = 323
+        Escape = 27, Space = 32
     }
 
     /// <summary>Mouse button 0 and keys, driven by the host; "down" and "up" last one frame.</summary>
