@@ -176,8 +176,18 @@ namespace Host
                     || c.name == "NewStage")
                 .Where(c => c.transform.position.y > player.y - 100 && c.transform.position.y < player.y + 1280)
                 .OrderBy(c => c.transform.position.y).Take(16)
-                .Select(c => Name(c) + Position(c.transform.position, player));
+                .Select(c => Name(c) + Position(c.transform.position, player) + Look(c));
             return string.Join("  ", things);
+        }
+
+        /// <summary>How a unit shows beyond where it stands: a raised part (an aerial block's top) or a fade.</summary>
+        static string Look(Component c)
+        {
+            var raised = c.GetComponentsInChildren<SpriteRenderer>().Where(r => r.transform != c.transform)
+                .Select(r => r.transform.localPosition.y).FirstOrDefault(y => Mathf.Abs(y) >= 1);
+            var alpha = c.GetComponent<SpriteRenderer>()?.color.a ?? 1;
+            return (raised != 0 ? " up " + raised.ToString("0", CultureInfo.InvariantCulture) : "")
+                + (alpha < 0.99f ? " faded " + alpha.ToString("0.00", CultureInfo.InvariantCulture) : "");
         }
 
         static string Name(Component c)

@@ -145,22 +145,20 @@ namespace Game.Tests
             SingletonSO<BRTestSettings>.Instance.playerInvincible = true;
             Run("press ButtonPlay");
             var stages = SingletonSO<BRStageConfig>.Instance.StageConfigs;
-            // Where the hands and blockers of the current stage's mechanic's sections, and their
-            // parts, are in them, and how they show (fading hands).
-            Dictionary<BR_FieldSection, string[]> Places(SectionMechanic mechanic) => Game.GetComponentsInChildren<BR_FieldSection>()
-                .Where(s => s.Mechanic == mechanic)
+            // Where the hands and blockers of each section on the field, and their parts, are in
+            // it, and how they show (fading hands).
+            Dictionary<BR_FieldSection, string[]> Places() => Game.GetComponentsInChildren<BR_FieldSection>()
                 .ToDictionary(s => s, s => s.GetComponentsInChildren<Component>().Where(c => c is BR_Enemy || c is BR_Obstacle)
                     .SelectMany(c => c.GetComponentsInChildren<Transform>())
                     .Select(t => "" + (t.position - s.transform.position) + t.GetComponent<SpriteRenderer>()?.color).ToArray());
             var moved = new HashSet<SectionMechanic>();
             for (int i = 0; i < 40000 && Game.stages.CurrentStageNumber <= stages.Count; i += 10)
             {
-                var mechanic = Game.stages.CurrentStage.Mechanic;
-                var before = Places(mechanic);
+                var before = Places();
                 Run("frames 10");
-                if (Places(mechanic).Any(o => before.TryGetValue(o.Key, out var b) && !b.SequenceEqual(o.Value)))
-                    moved.Add(mechanic);
+                moved.UnionWith(Places().Where(o => before.TryGetValue(o.Key, out var b) && !b.SequenceEqual(o.Value)).Select(o => o.Key.Mechanic));
             }
+            Assert.Equal(stages.Count + 1, Game.stages.CurrentStageNumber);
             Assert.True(Game.isStarted);
             // Every mechanic whose sections hold a behaviour (E_FallingBlocker holds none).
             var behaving = stages.Select(o => o.Mechanic).Where(m => BR_ObstacleManager.Instance.GetSections(m)
