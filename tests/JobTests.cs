@@ -152,11 +152,13 @@ namespace Game.Tests
                     .SelectMany(c => c.GetComponentsInChildren<Transform>())
                     .Select(t => "" + (t.position - s.transform.position) + t.GetComponent<SpriteRenderer>()?.color).ToArray());
             var moved = new HashSet<SectionMechanic>();
+            var before = Places();
             for (int i = 0; i < 40000 && Game.stages.CurrentStageNumber <= stages.Count; i += 10)
             {
-                var before = Places();
                 Run("frames 10");
-                moved.UnionWith(Places().Where(o => before.TryGetValue(o.Key, out var b) && !b.SequenceEqual(o.Value)).Select(o => o.Key.Mechanic));
+                var after = Places();
+                moved.UnionWith(after.Where(o => before.TryGetValue(o.Key, out var b) && !b.SequenceEqual(o.Value)).Select(o => o.Key.Mechanic));
+                before = after;
             }
             Assert.Equal(stages.Count + 1, Game.stages.CurrentStageNumber);
             Assert.True(Game.isStarted);
