@@ -128,7 +128,7 @@ public class BR_Enemy : MonoBehaviour {
         }
         // Lifts the hand out of a formation parent and destroys that parent, along with any
         // siblings under it.
-        if (transform.parent.GetComponent<BR_Enemy_Formation>()) {
+        if (transform.parent != null && transform.parent.GetComponent<BR_Enemy_Formation>()) {
             var pt = transform.parent;
             transform.SetParent(pt.parent);
             DestroyImmediate(pt.gameObject);

@@ -661,6 +661,7 @@ public class BR_Game : MonoBehaviour
         ResetStats();
         App.Instance.musicController.SetMuffled(false);
 
+        field.transform.position = Vector3.zero;
         cameraFollow.transform.position = new Vector3(0f, -field.transform.position.y, cameraFollow.transform.position.z);
         difficulty.Reset();
         stages.Reset();
@@ -674,8 +675,6 @@ public class BR_Game : MonoBehaviour
         player.Reset();
         // Uses cameraOffset, which Start sets before its first call to Reset.
         player.transform.position = new Vector3(0, -cameraOffset, 0);
-
-        field.transform.position = Vector3.zero;
 
         for (int i = 0; i < marks.Length; i++)
         {

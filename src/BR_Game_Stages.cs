@@ -207,11 +207,13 @@ public class BR_Game_Stages : MonoBehaviour
         for (int i = 0; i < staticSections.Count; i++)
         {
             // Spreads static sections evenly: with 25 sections and 12 static, slot i lands near
-            // 2.08 × i + 1. Inserting shifts later entries, which moves the final positions.
+            // 2.08 × i + 1. Inserting shifts later entries, which moves the final positions; a slot
+            // past the end of a short pool appends.
             float position = (float)sectionCount / (float)staticCount * (float)i + 1f;
-            this.SectionConfigPool.Insert((int)position, staticSections[i]);
+            this.SectionConfigPool.Insert(Mathf.Min((int)position, this.SectionConfigPool.Count), staticSections[i]);
         }
-        this.m_SectionIndex = 0;
+        // NextSectionConfig advances before it reads, so the first read gives entry 0.
+        this.m_SectionIndex = -1;
     }
 
     private void CalibrateFog()
@@ -289,6 +291,7 @@ public class BR_Game_Stages : MonoBehaviour
             {
                 instance.Despawn();
             }, 5f, 0f);
+            EffectsObject = null;
         }
 
         if (CurrentStage.Effects != null)

@@ -171,9 +171,9 @@ public class BR_Obstacle : MonoBehaviour, ISizeable
             var offset = origin.GetComponentInChildren<SkeletonAnimation>().transform.localPosition;
             if (spine.transform.localPosition != offset)
             {
-                // Moves the root to where the Spine child was and resets the child to its prefab
-                // offset, so the visible position stays put.
-                transform.position = transform.TransformPoint(spine.transform.localPosition);
+                // Moves the root by the Spine child's drift from its prefab offset and resets the
+                // child to that offset, so the visible position stays put.
+                transform.position = transform.TransformPoint(spine.transform.localPosition - offset);
                 spine.transform.localPosition = offset;
             }
         }

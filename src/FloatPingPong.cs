@@ -17,7 +17,7 @@ public class FloatPingPong
     {
         get
         {
-            return Easings.QuadraticEaseInOut(this.time / this.interval);
+            return Easings.QuadraticEaseInOut(this.time);
         }
     }
 

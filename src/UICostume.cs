@@ -89,6 +89,7 @@ public class UICostume : UIView, ILoadable {
             item.gameObject.SetActive(true);
             item.index = index;
             item.Calibrate(d);
+            item.OnSelect -= Focus;
             item.OnSelect += Focus;
             index++;
         }

@@ -30,7 +30,7 @@ public class UILoader : MonoBehaviour
     void LateUpdate()
     {
         // By the second LateUpdate the restore is done and the component turns itself off.
-        if (m_loaded) enabled = false;
+        if (m_loaded) { enabled = false; return; }
         for (int i = 0; i < views.Length; i++)
         {
             views[i].gameObject.SetActive(states[i]);

@@ -176,6 +176,12 @@ namespace Game.Tests
 
             Run("press ButtonRestart");
             Assert.True(app.CanContinueByAd);
+
+            // The invincible flash eases from 0 to 1 and back, whatever the interval.
+            var flash = new FloatPingPong(SingletonSO<BRConfig>.Instance.playerFlashInterval);
+            var values = Enumerable.Range(0, 120).Select(_ => { flash.Tick(1 / 60f); return flash.Value; }).ToList();
+            Assert.InRange(values.Min(), -0.01f, 0.01f);
+            Assert.InRange(values.Max(), 0.99f, 1.01f);
         }
 
         [Fact]

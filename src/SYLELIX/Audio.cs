@@ -310,7 +310,7 @@ namespace SYLELIX
             bool hasPrimaryMusic = musicList.Count > 0;
             stopMusic(fadeDuration);
 
-            AudioSource source = GetSource(name);
+            AudioSource source = GetSource(name).SetMusic();
 
             Action play = () => { PlayLoop(source, fadeDuration); };
 
@@ -394,7 +394,7 @@ namespace SYLELIX
             source.transform.ReparentAndReset(transform);
             source.clip = clip;
             // SetSound registers the source in soundList before the settings below apply;
-            // playMusic's sources are therefore in soundList, not musicList.
+            // playMusic moves its sources to musicList.
             source.SetSound();
             source.playOnAwake = false;
             sources.Add(source);

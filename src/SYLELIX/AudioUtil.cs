@@ -44,8 +44,8 @@ namespace SYLELIX
         }
 
         /// <summary>
-        /// Stores the volume as a per-source override and applies it raw, without the global
-        /// volume; the next VolumeForSource call multiplies both.
+        /// Stores the volume as a per-source override and applies it with the clip and global
+        /// volume, as VolumeForSource multiplies them.
         /// </summary>
         public static AudioSource SetVolume(this AudioSource source, float volume)
         {
@@ -53,7 +53,7 @@ namespace SYLELIX
             {
                 var setting = Audio.Instance.GetSetting(source);
                 setting.volume = volume;
-                source.volume = volume;
+                source.volume = Audio.Instance.VolumeForSource(source);
             }
             return source;
         }

@@ -27,6 +27,10 @@ namespace SYLELIX
 				// up or recreated.
 				if ((Object)_instance == (Object)null)
 				{
+					// An instance destroyed without DestroyInstance leaves its reference behind;
+					// the one found or made next must initialize again.
+					if (!ReferenceEquals(_instance, null))
+						hasBeenInit = false;
 					_instance = FindObjectOfType<T>();
 
 					if ((Object)_instance == (Object)null)
