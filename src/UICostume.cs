@@ -89,8 +89,6 @@ public class UICostume : UIView, ILoadable {
             item.gameObject.SetActive(true);
             item.index = index;
             item.Calibrate(d);
-            item.OnSelect -= Focus;
-            item.OnSelect += Focus;
             index++;
         }
 
@@ -103,6 +101,7 @@ public class UICostume : UIView, ILoadable {
         item.SetActive(true);
         var go = GameObject.Instantiate(item);
         var newItem = go.GetComponent<B_CostumeItem>();
+        newItem.OnSelect += Focus;
         sv.AddItem(newItem.gameObject);
         items.Add(newItem);
         item.SetActive(false);
