@@ -100,21 +100,21 @@ public class BR_Enemy : MonoBehaviour {
         var offset = 0.0f;
         
         //Destroy old material sort
-        var obol = GetComponent<SortingOrder>();
-        if (obol != null) {
-            DestroyImmediate(obol);
+        var sortingOrder = GetComponent<SortingOrder>();
+        if (sortingOrder != null) {
+            DestroyImmediate(sortingOrder);
         }
 
-        var mssg = GetComponent<UnityEngine.Rendering.SortingGroup>();
-        if (mssg != null) {
-            DestroyImmediate(mssg);
+        var sortingGroup = GetComponent<UnityEngine.Rendering.SortingGroup>();
+        if (sortingGroup != null) {
+            DestroyImmediate(sortingGroup);
         }
 
         //Destory old SortLayer
-        var oisol = GetComponent<BR_SortedObject>();
-        if (oisol != null) {
-            offset = oisol.Offset;
-            DestroyImmediate(oisol);
+        var sortedObject = GetComponent<BR_SortedObject>();
+        if (sortedObject != null) {
+            offset = sortedObject.Offset;
+            DestroyImmediate(sortedObject);
         }
 
         gameObject.GetOrAddComponent<BR_SortedObject>().Offset = offset;

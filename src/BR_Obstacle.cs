@@ -88,21 +88,21 @@ public class BR_Obstacle : MonoBehaviour, ISizeable
     public void FIX_SORTING()
     {
         float offset = 0;
-        var obj = GetComponent<SortingOrder>();
-        if (obj != null)
+        var sortingOrder = GetComponent<SortingOrder>();
+        if (sortingOrder != null)
         {
-            DestroyImmediate(obj);
+            DestroyImmediate(sortingOrder);
         }
-        var obj2 = GetComponent<SortingGroup>();
-        if (obj2 != null)
+        var sortingGroup = GetComponent<SortingGroup>();
+        if (sortingGroup != null)
         {
-            DestroyImmediate(obj2);
+            DestroyImmediate(sortingGroup);
         }
-        var obj3 = GetComponent<BR_SortedObject>();
-        if (obj3 != null)
+        var sortedObject = GetComponent<BR_SortedObject>();
+        if (sortedObject != null)
         {
-            offset = obj3.Offset;
-            DestroyImmediate(obj3);
+            offset = sortedObject.Offset;
+            DestroyImmediate(sortedObject);
         }
         // The "TR" obstacle sorts its Front and Back children separately; the others keep any
         // offset taken from the removed component.
@@ -119,17 +119,17 @@ public class BR_Obstacle : MonoBehaviour, ISizeable
 
     private void CalibrateColor()
     {
-        BR_FieldSection componentInParent = base.GetComponentInParent<BR_FieldSection>();
-        if (componentInParent != null)
+        BR_FieldSection section = base.GetComponentInParent<BR_FieldSection>();
+        if (section != null)
         {
             // Skips re-skinning when the section colour has not changed, because this runs on
             // every gizmo draw.
-            if (this.m_CalibratedColor == componentInParent.color)
+            if (this.m_CalibratedColor == section.color)
             {
                 return;
             }
-            this.m_CalibratedColor = componentInParent.color;
-            this.SetColor(componentInParent.color);
+            this.m_CalibratedColor = section.color;
+            this.SetColor(section.color);
         }
     }
 
