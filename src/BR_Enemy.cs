@@ -61,7 +61,7 @@ public class BR_Enemy : MonoBehaviour {
             _bc.size = new Vector3(_sr.sprite.bounds.size.x * 0.65f, _bc.size.y, 20);
             _sc.c_size = _bc.bounds.size;
 
-            var bounds_k = _sr.sprite.name;
+            var spriteName = _sr.sprite.name;
             // Sprites in this list get a further 7.5 percent of width taken off the box, and the
             // box is moved left; the next list moves it right.
             if (new[] {
@@ -72,7 +72,7 @@ public class BR_Enemy : MonoBehaviour {
                 "SNARL_LEFT",
                 "SNARL_LEFT-1",
                 "YOU_LEFT"
-            }.Contains(bounds_k)) {
+            }.Contains(spriteName)) {
                 var percentCol = .15f;
                 _bc.size -= new Vector3(_sr.sprite.bounds.size.x * percentCol / 2f, 0);
                 _bc.center -= new Vector3(_sr.sprite.bounds.size.x * percentCol - 5, 0);
@@ -84,7 +84,7 @@ public class BR_Enemy : MonoBehaviour {
                 "SNARL_RIGHT",
                 "SNARL_RIGHT-1",
                 "SUCK_RIGHT"
-            }.Contains(bounds_k)) {
+            }.Contains(spriteName)) {
                 var percentCol = .15f;
                 _bc.size -= new Vector3(_sr.sprite.bounds.size.x * percentCol / 2f, 0);
                 _bc.center += new Vector3(_sr.sprite.bounds.size.x * percentCol - 5, 0);

@@ -21,15 +21,15 @@ public class BR_Fan_Base : MonoBehaviour
         // One or two hops per loop, chosen once; every later loop repeats the same count.
         var amount = 1 + (Util.Roll(0.5f) ? 0 : 1);
         var pos = fan.transform.localPosition;
-        var sqc = DOTween.Sequence();
+        var sequence = DOTween.Sequence();
         // Random start delay of up to 5 seconds keeps the fans from bouncing in sync.
-        sqc.AppendInterval(UnityEngine.Random.Range(0f, 5f));
+        sequence.AppendInterval(UnityEngine.Random.Range(0f, 5f));
         for (var i = 0; i < amount; i++)
         {
-            sqc.Append(fan.transform.DOLocalMove(pos + new Vector3(0, offset, 0), duration)).
+            sequence.Append(fan.transform.DOLocalMove(pos + new Vector3(0, offset, 0), duration)).
             Append(fan.transform.DOLocalMove(pos + new Vector3(0, 0, 0), duration));
         }
         // Infinite loops repeat the initial random delay as well as the fixed 5 second pause.
-        sqc.AppendInterval(5f).SetLoops(-1);
+        sequence.AppendInterval(5f).SetLoops(-1);
     }
 }

@@ -148,13 +148,13 @@ public class BR_FieldSection : MonoBehaviour
         // local zero.
         if (transform.localPosition != Vector3.zero)
         {
-            var trans = transform.GetChildren();
+            var children = transform.GetChildren();
 
-            var poss = trans.Select(t => t.position).ToList();
+            var positions = children.Select(t => t.position).ToList();
             transform.localPosition = Vector3.zero;
-            for (var i = 0; i < trans.Length; i++)
+            for (var i = 0; i < children.Length; i++)
             {
-                trans[i].position = poss[i];
+                children[i].position = positions[i];
             }
         }
     }
@@ -212,8 +212,8 @@ public class BR_FieldSection : MonoBehaviour
         {
             if (item.transform.GetComponentInParent<EnemyGroup>() == null)
             {
-                var enemyPrefab = Resources.LoadAll<BR_Enemy>("Enemy");
-                foreach (var enemy in enemyPrefab)
+                var enemyPrefabs = Resources.LoadAll<BR_Enemy>("Enemy");
+                foreach (var enemy in enemyPrefabs)
                 {
                     if (item.name.Contains(enemy.name))
                     {

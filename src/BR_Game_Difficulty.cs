@@ -174,9 +174,9 @@ public class BR_Game_Difficulty : MonoBehaviour
         // 4 and position 0.5 it starts at 3 and takes items 3 to 6.
         count = (int)Mathf.Clamp(count, 0, list.Count);
         // The upper clamp keeps the window inside the list.
-        int ceiling = (int)Mathf.Clamp(position * list.Count - count / 2f, 0, list.Count - count);
+        int start = (int)Mathf.Clamp(position * list.Count - count / 2f, 0, list.Count - count);
         List<T> buff = new List<T>();
-        for (int i = ceiling; i < ceiling + count; i++)
+        for (int i = start; i < start + count; i++)
         {
             buff.Add(list[i]);
         }

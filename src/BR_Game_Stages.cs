@@ -148,27 +148,27 @@ public class BR_Game_Stages : MonoBehaviour
 
     private void CheckRewards(int stageIndex)
     {
-        StageConfig stageForIndex = BR_Game_Stages.GetStageForIndex(stageIndex);
-        if (stageForIndex == null)
+        StageConfig stage = BR_Game_Stages.GetStageForIndex(stageIndex);
+        if (stage == null)
         {
             return;
         }
-        if (stageForIndex.FirstTimeCostumeRewards.Count > 0)
+        if (stage.FirstTimeCostumeRewards.Count > 0)
         {
-            string text = BR_Game_Stages.StageRewardCostumeKey(stageIndex);
-            if (!Saver.Get<bool>(text))
+            string rewardKey = BR_Game_Stages.StageRewardCostumeKey(stageIndex);
+            if (!Saver.Get<bool>(rewardKey))
             {
-                string random = stageForIndex.FirstTimeCostumeRewards.GetRandom<string>();
-                if (!string.IsNullOrEmpty(random))
+                string costume = stage.FirstTimeCostumeRewards.GetRandom<string>();
+                if (!string.IsNullOrEmpty(costume))
                 {
-                    MonoBehaviour.print("Reward: " + random);
-                    Singleton<CostumeManager>.Instance.FreeUnlock(random);
-                    Saver.Set<bool>(text, true);
+                    MonoBehaviour.print("Reward: " + costume);
+                    Singleton<CostumeManager>.Instance.FreeUnlock(costume);
+                    Saver.Set<bool>(rewardKey, true);
                 }
             }
             else
             {
-                MonoBehaviour.print("Reward already received: " + text);
+                MonoBehaviour.print("Reward already received: " + rewardKey);
             }
         }
         // Coins are granted on every calibration, whether or not a costume was given; 10 to 25 is

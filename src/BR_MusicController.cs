@@ -50,10 +50,10 @@ public class BR_MusicController : MonoBehaviour
         }
         if ((this.m_isMuffled && this.m_muffleValue < 1f) || (!this.m_isMuffled && this.m_muffleValue > 0f))
         {
-            float num = Time.deltaTime / this.muffleDuration;
+            float step = Time.deltaTime / this.muffleDuration;
             // Linear time moves toward 1 or 0 over muffleDuration and is then eased, so the filter
             // eases in and out.
-            this.m_muffleTime = Mathf.Clamp01((!this.m_isMuffled) ? (this.m_muffleTime - num) : (this.m_muffleTime + num));
+            this.m_muffleTime = Mathf.Clamp01((!this.m_isMuffled) ? (this.m_muffleTime - step) : (this.m_muffleTime + step));
             this.m_muffleValue = Easings.QuadraticEaseInOut(this.m_muffleTime);
             // Filters on sources that have since been destroyed are pruned before use.
             this.filters.RemoveDestroyedObjects<AudioLowPassFilter>();

@@ -79,12 +79,12 @@ public class BR_ObstacleManager : SYLELIX.SingletonMono<BR_ObstacleManager>
         var spawn = Spawn(prefab);
         // The configuration is matched by index, because the spawned copy has its own objects; the
         // prefab's objects cannot be switched on directly.
-        var configs = spawn.Configurations[index].Objects;
+        var objects = spawn.Configurations[index].Objects;
 
         // Every child is hidden first, then only the chosen configuration's objects are shown, so
         // exactly one layout stays active even on a reused pooled section.
         PYUtil.GetChildren(spawn.transform).ToList().ForEach(o => o.gameObject.SetActive(false));
-        configs.ForEach(o => o.gameObject.SetActive(true));
+        objects.ForEach(o => o.gameObject.SetActive(true));
         return spawn;
     }
     public BR_FieldSection Spawn(BR_FieldSection prefab)

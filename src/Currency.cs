@@ -113,8 +113,8 @@ public class Currency : SingletonMono<Currency>
 
 		if (!HasMaxCap(type))
 		{
-			var cap = GetValue(type).CapIncrease;
-			GetValue(type).CapIncrease = Mathf.Clamp(cap + value, 0, max - baseCap);
+			var increase = GetValue(type).CapIncrease;
+			GetValue(type).CapIncrease = Mathf.Clamp(increase + value, 0, max - baseCap);
 			Gain(type, value);
 			return true;
 		}

@@ -198,15 +198,15 @@ public abstract class E_Behaviour : MonoBehaviour
 
 		int speed = 300;
 		
-		int iterations = 20;
+		int distance = 20;
 		for (int i = 0; i < 3; i++)
 		{
 			result += MoveByX(
-				-amount * iterations / (i+1), 
+				-amount * distance / (i+1), 
 				speed,
 				debugDraw: false);
 			result += MoveByX(
-				amount * iterations / (i+1), 
+				amount * distance / (i+1), 
 				speed, 
 				debugDraw: false);
 		}
@@ -225,15 +225,15 @@ public abstract class E_Behaviour : MonoBehaviour
 
 		int speed = 300;
 		
-		int iterations = 20;
+		int distance = 20;
 		for (int i = 0; i < 3; i++)
 		{
 			result += MoveByY(
-				-amount * iterations / (i+1), 
+				-amount * distance / (i+1), 
 				speed,
 				debugDraw: false);
 			result += MoveByY(
-				amount * iterations / (i+1), 
+				amount * distance / (i+1), 
 				speed, 
 				debugDraw: false);
 		}

@@ -19,7 +19,7 @@ public class E_HandChain : MonoBehaviour
 	/// </summary>
 	public void Calibrate()
 	{
-		var pre = Resources.Load<BR_Enemy>("Enemy/BaseEnemy");
+		var prefab = Resources.Load<BR_Enemy>("Enemy/BaseEnemy");
 		
 		enemies = new List<BR_Enemy>(GetComponentsInChildren<BR_Enemy>());
 		
@@ -30,11 +30,11 @@ public class E_HandChain : MonoBehaviour
 
 			while (enemies.Count < count)
 			{
-				var pb = Instantiate(pre);
+				var enemy = Instantiate(prefab);
 				
-				enemies.Add(pb);
-				pb.transform.ReparentAndReset(transform);
-				pb.name = enemies.Count.ToString();
+				enemies.Add(enemy);
+				enemy.transform.ReparentAndReset(transform);
+				enemy.name = enemies.Count.ToString();
 			}
 		}
 		
@@ -42,18 +42,18 @@ public class E_HandChain : MonoBehaviour
 
 		for (int i = 0; i < enemies.Count; i++)
 		{
-			var o = enemies[i];
+			var enemy = enemies[i];
 
 			// The last hand vanishes first: delay is 0.45 s per position from the end.
-			o.gameObject.GetOrAddComponent<E_Invisible>().delay = (enemies.Count - i - 1) * 0.45f;
+			enemy.gameObject.GetOrAddComponent<E_Invisible>().delay = (enemies.Count - i - 1) * 0.45f;
 			
 			switch (direction)
 			{
 				case HandDirection.Horizontal:
 					// Horizontal hands step by gap times WIDTH from the left edge; reverse mirrors
 					// them to the right.
-					var num = (-E_Behaviour.WIDTH / 2 + (i * gap * E_Behaviour.WIDTH)) * (reverse ? -1 : 1);
-					o.transform.localPosition = new Vector3(num, 0, 0);
+					var xPos = (-E_Behaviour.WIDTH / 2 + (i * gap * E_Behaviour.WIDTH)) * (reverse ? -1 : 1);
+					enemy.transform.localPosition = new Vector3(xPos, 0, 0);
 					break;
 
 				case HandDirection.Vertical:
@@ -61,7 +61,7 @@ public class E_HandChain : MonoBehaviour
 					// Vertical hands are centred on y 0, e.g. count 2 gives offsets of plus and
 					// minus half a step.
 					var y = (count / 2f - (i+ 0.5f)) * gap * E_Behaviour.WIDTH;
-					o.transform.localPosition = new Vector3(x, y, 0);
+					enemy.transform.localPosition = new Vector3(x, y, 0);
 					break;
 			}
 		}

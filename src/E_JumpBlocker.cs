@@ -38,9 +38,9 @@ public class E_JumpBlocker : E_Behaviour
 
 		// Each jump lasts the airborne window of the cycle: it starts at m_TimeMin and ends at
 		// m_TimeMax, then waits the remainder, so each jump takes m_Duration.
-		float tj = m_TimeMax - m_TimeMin;
+		float jumpTime = m_TimeMax - m_TimeMin;
 		float offset = m_TimeMin;
-		float wait = m_Duration - tj - offset;
+		float wait = m_Duration - jumpTime - offset;
 		for (int i = 0; i < jumpCount; i++)
 		{
 			Wait(offset);
@@ -52,7 +52,7 @@ public class E_JumpBlocker : E_Behaviour
 			curr *= -1;
 
 			PlaySound($"JUMP BLOCKER {UnityEngine.Random.Range(1, 3)}");
-			Move(p, GetMoveSpeed(p.magnitude, tj), Ease.OutQuad);
+			Move(p, GetMoveSpeed(p.magnitude, jumpTime), Ease.OutQuad);
 			ScreenShake(0.33f);
 			Wait(wait);
 		}
@@ -68,7 +68,7 @@ public class E_JumpBlocker : E_Behaviour
 			curr *= -1;
 
 			PlaySound($"JUMP BLOCKER {UnityEngine.Random.Range(1, 3)}");
-			Move(p, GetMoveSpeed(p.magnitude, tj), Ease.OutQuad);
+			Move(p, GetMoveSpeed(p.magnitude, jumpTime), Ease.OutQuad);
 			ScreenShake(0.33f);
 			Wait(wait);
 		}

@@ -9,9 +9,9 @@ public class EnemyGroup : ItemGroup
     /// </summary>
     protected override void OnEditorUpdate()
     {
-        foreach(Transform i in PYUtil.GetChildren(this.transform))
+        foreach(Transform child in PYUtil.GetChildren(this.transform))
         {
-            BR_Enemy enemy = i.GetComponent<BR_Enemy>();
+            BR_Enemy enemy = child.GetComponent<BR_Enemy>();
 
             if(this.sprite != null)
             {

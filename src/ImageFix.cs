@@ -5,11 +5,11 @@ public class ImageFix : MonoBehaviour {
     private void OnDrawGizmos()
     {
         // Includes inactive children; only images without a sprite get the white one.
-        foreach(var x in this.GetComponentsInChildren<Image>(true))
+        foreach(var image in this.GetComponentsInChildren<Image>(true))
         {
-            if(x.sprite == null)
+            if(image.sprite == null)
             {
-                x.sprite = Resources.Load<Sprite>("_OTHER/WHITE");
+                image.sprite = Resources.Load<Sprite>("_OTHER/WHITE");
             }
         }
     }

@@ -57,13 +57,13 @@ public class UIGameScoreboard : MonoBehaviour
 
     void CalibrateCoin()
     {
-        int v = (int)Currency.Get(CurrencyType.COIN);
-        if (m_Balls != v)
+        int coins = (int)Currency.Get(CurrencyType.COIN);
+        if (m_Balls != coins)
         {
             // The cached value is updated after starting the scroll, since the old value is the
             // scroll's start point.
-            SYLELIX.Animations.ScrollValue(balls, v, m_Balls, 0.3f,0,"{0}");
-            m_Balls = v;
+            SYLELIX.Animations.ScrollValue(balls, coins, m_Balls, 0.3f,0,"{0}");
+            m_Balls = coins;
         }
     }
 }

@@ -38,10 +38,10 @@ public class UISettings : UIView
     {
         // Muted state is read before toggling: if it was muted, sound now plays and the normal
         // click is heard.
-        var v = Audio.SoundMuted;
+        var wasMuted = Audio.SoundMuted;
         Audio.ToggleSound();
         Calibrate();
-        if (v)
+        if (wasMuted)
         {
             Audio.Play("BUTTON");
         }
@@ -53,10 +53,10 @@ public class UISettings : UIView
 
     public void ButtonMusic()
     {
-        var v = Audio.MusicMuted;
+        var wasMuted = Audio.MusicMuted;
         Audio.ToggleMusic();
         Calibrate();
-        if (v)
+        if (wasMuted)
         {
             Audio.Play("BUTTON");
         }

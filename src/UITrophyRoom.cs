@@ -53,11 +53,11 @@ public class UITrophyRoom : UIView, ILoadable
         // clones show.
         item.SetActive(true);
         GameObject go = Instantiate(item);
-        UITrophyRoomItem numberBonusItem = go.GetComponent<UITrophyRoomItem>();
+        UITrophyRoomItem newItem = go.GetComponent<UITrophyRoomItem>();
 
-        Util.ReparentAndReset(numberBonusItem.transform, grid.transform);
+        Util.ReparentAndReset(newItem.transform, grid.transform);
 
-        items.Add(numberBonusItem);
+        items.Add(newItem);
         item.SetActive(false);
     }
 
