@@ -12,7 +12,7 @@ public class BR_Coin : BR_Base_Consumable
         App.Instance.GetConsumable(this, App.Instance.coin_animation_target, 
             () =>
         {
-            Currency.Gain(CurrencyType.COIN, (float)value);
+            Currency.Gain(CurrencyType.COIN, value);
             
         });
 	}

@@ -13,7 +13,7 @@ public class BR_Cones : MonoBehaviour
                 float scale = size.y / size.x;
                 // Children are spread at equal angles, starting at the top (angle 0 gives (0,
                 // radius)).
-                float angle = (360.0f / (float)transform.childCount) * (float)i * Mathf.Deg2Rad;
+                float angle = (360.0f / transform.childCount) * i * Mathf.Deg2Rad;
                 t.localPosition = new Vector3(Mathf.Sin(angle) / scale, Mathf.Cos(angle), 0) * radius;
 
                 i++;

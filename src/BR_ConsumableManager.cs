@@ -20,9 +20,9 @@ public class BR_ConsumableManager : SingletonMono<BR_ConsumableManager>
     }
     public BR_Food GetRandomFood() {
         // Each call creates a new instance rather than drawing from a pool.
-        return (BR_Food)Instantiate(PYUtil.GetRandom<BR_Food>(food_prefabs));
+        return Instantiate(PYUtil.GetRandom<BR_Food>(food_prefabs));
     }
     public BR_Coin GetRandomCurrency() {
-        return (BR_Coin)Instantiate(PYUtil.GetRandom<BR_Coin>(currency_prefabs));
+        return Instantiate(PYUtil.GetRandom<BR_Coin>(currency_prefabs));
     }
 }

@@ -172,7 +172,7 @@ public class BR_Game_Difficulty : MonoBehaviour
     {
         // Returns count items centred on position as a fraction of the list; with 10 items, count
         // 4 and position 0.5 it starts at 3 and takes items 3 to 6.
-        count = (int)Mathf.Clamp(count, 0, list.Count);
+        count = Mathf.Clamp(count, 0, list.Count);
         // The upper clamp keeps the window inside the list.
         int start = (int)Mathf.Clamp(position * list.Count - count / 2f, 0, list.Count - count);
         List<T> buff = new List<T>();

@@ -184,7 +184,7 @@ public class BR_Game_Stages : MonoBehaviour
 
         // Static sections start at half and drop by one per stage, e.g. with 25 sections stage 1
         // gets 12 and stage 13 gets 0.
-        int staticCount = (int)Mathf.Clamp(sectionCount * 0.5f - this.CurrentStageNumber + 1f, 0f, (float)sectionCount);
+        int staticCount = (int)Mathf.Clamp(sectionCount * 0.5f - this.CurrentStageNumber + 1f, 0f, sectionCount);
         int stageCount = (int)((sectionCount - staticCount) * 0.5f);
         int mixedCount = sectionCount - staticCount - stageCount;
         // Mechanics of every stage up to this one, with the first dropped when there are more, so
@@ -209,7 +209,7 @@ public class BR_Game_Stages : MonoBehaviour
             // Spreads static sections evenly: with 25 sections and 12 static, slot i lands near
             // 2.08 × i + 1. Inserting shifts later entries, which moves the final positions; a slot
             // past the end of a short pool appends.
-            float position = (float)sectionCount / (float)staticCount * (float)i + 1f;
+            float position = (float)sectionCount / staticCount * i + 1f;
             this.SectionConfigPool.Insert(Mathf.Min((int)position, this.SectionConfigPool.Count), staticSections[i]);
         }
         // NextSectionConfig advances before it reads, so the first read gives entry 0.

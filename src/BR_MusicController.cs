@@ -95,7 +95,7 @@ public class BR_MusicController : MonoBehaviour
             // The new track waits for the old one to fade and then for the gap.
             delay = this.musicFadeDuration + this.musicNextTrackWaitDuration;
         }
-        Sequencer.Sequence().Wait(delay).Append((Action)delegate ()
+        Sequencer.Sequence().Wait(delay).Append(delegate ()
         {
             this.m_source = AudioUtil.PlayFadeInOut(SYLELIX.Audio.Get(audioClip.name).SetMusic(), this.musicFadeDuration);
             this.AddFilter(this.m_source);

@@ -92,7 +92,7 @@ public class BR_ObstacleManager : SYLELIX.SingletonMono<BR_ObstacleManager>
         BR_FieldSection spawn = null;
         if (SYLELIX.SingletonSO<BRConfig>.Instance.sectionPooling)
         {
-            spawn = SYLELIX.PoolingUtils.Spawn<BR_FieldSection>(prefab, (Transform)null);
+            spawn = SYLELIX.PoolingUtils.Spawn<BR_FieldSection>(prefab, null);
             // Pooled sections keep state from their last use, so they are reset before reuse;
             // fresh instances need no reset.
             spawn.Reset();

@@ -32,8 +32,8 @@ public class CanvasToWorldSpace : MonoBehaviour {
             Color color = image.color;
             // A 200-unit-wide rect with a 2-unit sprite at 100 pixels per unit gives scale 1.
             // Every image needs a sprite.
-            Vector3 newScale = new Vector3(uiRect.sizeDelta.x / sprite.bounds.size.x / (float)(this.pixelsPerUnit),
-                                           uiRect.sizeDelta.y / sprite.bounds.size.y / (float)(this.pixelsPerUnit), 1);
+            Vector3 newScale = new Vector3(uiRect.sizeDelta.x / sprite.bounds.size.x / this.pixelsPerUnit,
+                                           uiRect.sizeDelta.y / sprite.bounds.size.y / this.pixelsPerUnit, 1);
 
             SpriteRenderer renderer = image.gameObject.AddComponent<SpriteRenderer>();
             renderer.color = color;

@@ -38,7 +38,7 @@ public class UIGenericPopUp : MonoBehaviour {
 
     public virtual void Close()
     {
-        UI.Hide(gameObject as GameObject);
+        UI.Hide(gameObject);
         if (_onClose != null)
             _onClose();
     }

@@ -23,9 +23,9 @@ namespace SYLELIX
 		{
 			get
 			{
-				// Comparing as Object uses Unity's null check, so a destroyed instance is looked
-				// up or recreated.
-				if ((Object)_instance == (Object)null)
+				// Unity's null check treats a destroyed instance as null, so it is looked up or
+				// recreated.
+				if (_instance == null)
 				{
 					// An instance destroyed without DestroyInstance leaves its reference behind;
 					// the one found or made next must initialize again.
@@ -33,14 +33,14 @@ namespace SYLELIX
 						hasBeenInit = false;
 					_instance = FindObjectOfType<T>();
 
-					if ((Object)_instance == (Object)null)
+					if (_instance == null)
 					{
 						var sname = Util.Last(typeof(T).ToString().Split('.'));
 						var singletonObject = new GameObject("~" + sname);
 						_instance = singletonObject.AddComponent<T>();
 					}
 
-					if ((Object)_instance != (Object)null)
+					if (_instance != null)
 					{
 						_instance.InternalInit();
 					}
@@ -76,7 +76,7 @@ namespace SYLELIX
 		{
 			// A duplicate destroys its own object. Awake run inside AddComponent re-enters
 			// Instance, and hasBeenInit keeps OnInitialize to one call.
-			if ((Object)Instance != (Object)this)
+			if (Instance != this)
 			{
 				Destroy(this.gameObject);
 			}
@@ -85,13 +85,13 @@ namespace SYLELIX
 		public void Persist()
 		{
 			// DontDestroyOnLoad applies only to root objects and only in play mode.
-			if (Application.isPlaying && (Object)transform.root == (Object)transform)
+			if (Application.isPlaying && transform.root == transform)
 				DontDestroyOnLoad(this.gameObject);
 		}
 
 		public static void DestroyInstance()
 		{
-			if ((Object)_instance != (Object)null)
+			if (_instance != null)
 			{
 				Destroy(_instance.gameObject);
 				// Cleared so the next Instance access initializes the new object.
