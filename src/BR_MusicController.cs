@@ -78,8 +78,7 @@ public class BR_MusicController : MonoBehaviour
         {
             return;
         }
-        AudioClip audioClip = null;
-        audioClip = this.clips.GetRandom<AudioClip>();
+        AudioClip audioClip = this.clips.GetRandom<AudioClip>();
         // Rerolls to avoid playing the same clip twice in a row; needs at least two clips or it
         // would loop forever.
         while (this.clips.Length > 1 && this.m_clip != null && this.m_clip == audioClip)

@@ -21,7 +21,6 @@ public class CanvasToWorldSpace : MonoBehaviour {
         Image[] images = target.GetComponentsInChildren<Image>(true);
 
         List<GameObject> delete = new List<GameObject>();
-        Transform[] transforms = PYUtil.GetComponents<Transform>(target.gameObject);
 
         int order = 1;
         foreach(var image in images)

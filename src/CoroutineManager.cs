@@ -17,8 +17,7 @@ public class CoroutineManager : SingletonMono<CoroutineManager>
         seconds = seconds.Round(2);
         if (!waitDictionary.ContainsKey(seconds))
         {
-            var w = new WaitForSeconds(seconds);
-            waitDictionary[seconds] = w;
+            waitDictionary[seconds] = new WaitForSeconds(seconds);
 
             // Serialized list of cached durations, each added once.
             waits.Add(seconds);

@@ -119,9 +119,8 @@ public class CostumeManager : ValueManager<CostumeManager, string, BR.CostumeIte
             // The first read with no saved selection stores the default.
             if (string.IsNullOrEmpty(key))
             {
-                var defaultCostume = defaultItem;
-                SelectCostume(defaultCostume);
-                return defaultCostume;
+                SelectCostume(defaultItem);
+                return defaultItem;
             }
             return Get(key);
         }

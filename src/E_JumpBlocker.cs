@@ -30,8 +30,6 @@ public class E_JumpBlocker : E_Behaviour
 
 		bool startInRightLane = transform.position.x > 0;
 		
-		int speed = 300;
-
 		int curr = 1;
 
 		float amplitude = 235;

@@ -14,16 +14,16 @@ public class E_ZLine : E_Behaviour
 
         Begin(0, false);
 
-        MoveByX(WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, 300, Ease.Linear, true);
-        MoveByY(HEIGHT * (xAxisPositive ? -1 : 1) * heightAmount, 300, Ease.Linear, true);
-        MoveByX(WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, 300, Ease.Linear, true);
+        MoveByX(WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, speed, Ease.Linear, true);
+        MoveByY(HEIGHT * (xAxisPositive ? -1 : 1) * heightAmount, speed, Ease.Linear, true);
+        MoveByX(WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, speed, Ease.Linear, true);
 
         // End is called twice, once after the outward Z and again after the return.
         End();
 
-        MoveByX(-WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, 300, Ease.Linear, true);
-        MoveByY(-HEIGHT * (xAxisPositive ? -1 : 1) * heightAmount, 300, Ease.Linear, true);
-        MoveByX(-WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, 300, Ease.Linear, true);
+        MoveByX(-WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, speed, Ease.Linear, true);
+        MoveByY(-HEIGHT * (xAxisPositive ? -1 : 1) * heightAmount, speed, Ease.Linear, true);
+        MoveByX(-WIDTH / 2 * (xAxisPositive ? -1 : 1) * widthAmount, speed, Ease.Linear, true);
 
         End();
     }

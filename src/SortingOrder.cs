@@ -9,8 +9,7 @@ public class SortingOrder : MonoBehaviour
 {
     public static SortingOrder Begin(GameObject go, SortingMode mode)
     {
-        var so = go.GetOrAddComponent<SortingOrder>();
-        return so;
+        return go.GetOrAddComponent<SortingOrder>();
     }
 
     public void SetSortingOrder(int order, string sortingLayer)

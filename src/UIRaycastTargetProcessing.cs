@@ -18,7 +18,7 @@ public class UIRaycastTargetProcessing : MonoBehaviour
 			Canvases = new List<Canvas> (GameObject.FindObjectsOfType<Canvas> ());
 			foreach (var item in Canvases)
 			{
-				Graphics.AddRange(new List<Graphic>(item.GetComponentsInChildren<Graphic> (true)));
+				Graphics.AddRange(item.GetComponentsInChildren<Graphic> (true));
 			}
 		}
 
