@@ -102,7 +102,7 @@ namespace Host
         static GameObject BuildCanvas(GameObject root, BR_Game game)
         {
             var canvas = Obj("Canvas", root, typeof(Canvas), typeof(CanvasScaler), typeof(UILoader));
-            canvas.GetComponent<CanvasScaler>().referenceResolution = new Vector2(720, 1280);
+            canvas.GetComponent<CanvasScaler>().referenceResolution = Constants.SCREEN_SIZE;
             var fog = Img("Fog", canvas);
             fog.color = Color.clear;
             Set(game.stages, "Fog", fog);

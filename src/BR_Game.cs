@@ -237,7 +237,7 @@ public class BR_Game : MonoBehaviour
     {
         // One mark gap equals 10 yards, so position is scaled by 10 over the gap; with a gap of
         // 100, a position of 250 gives 25 yards.
-        return Mathf.RoundToInt((position / markGrid.gap) * 10);
+        return Mathf.RoundToInt((position / markGrid.gap) * Constants.MARK_DIST);
     }
 
     /// <summary>
@@ -262,7 +262,7 @@ public class BR_Game : MonoBehaviour
     {
         // Inverse of POSITION_TO_YARDS without the starting point offset; with a gap of 100, 25
         // yards gives a distance of 250.
-        return yards * markGrid.gap / 10;
+        return yards * markGrid.gap / Constants.MARK_DIST;
     }
 
     void Start()
@@ -419,7 +419,7 @@ public class BR_Game : MonoBehaviour
             // Marks are a fixed pool recycled round robin; the oldest one is moved up one gap each
             // step.
             markCycleIndex = markIndex % marks.Length;
-            m_YardNumber = 10 * (markIndex + 1);
+            m_YardNumber = Constants.MARK_DIST * (markIndex + 1);
 
             // Yard labels climb to half a stage and then count back down, like a field's two
             // halves; with 100 yards per stage, 60 shows as 40 and 100 shows as 0.
@@ -679,7 +679,7 @@ public class BR_Game : MonoBehaviour
         for (int i = 0; i < marks.Length; i++)
         {
             var mark = marks[i];
-            mark.Calibrate((i + 1) * 10);
+            mark.Calibrate((i + 1) * Constants.MARK_DIST);
             mark.SetAsFirstSibling();
             mark.SetSprite(stages.CurrentStage.Grass);
         }

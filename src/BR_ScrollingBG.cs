@@ -4,7 +4,7 @@ using SYLELIX;
 
 public class BR_ScrollingBG : MonoBehaviour {
 
-    public Vector2 screenSize = new Vector2(720, 1280);
+    public Vector2 screenSize = Constants.SCREEN_SIZE;
     [SerializeField] List<Transform> objects = new List<Transform>();
 
     public bool horizontal;
