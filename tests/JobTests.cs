@@ -9,11 +9,11 @@ using GV = BR.GV;
 
 namespace Game.Tests
 {
-    /// <summary>One test a job of shared/JOBS.md, played as the player plays it.</summary>
+    /// <summary>One test a job, played as the player plays it.</summary>
     public class JobTests : Fixture
     {
         [Fact]
-        public void J01_Start_ShowsHomeWithCoinsAndRecord()
+        public void Start_ShowsHomeWithCoinsAndRecord()
         {
             var screen = Show();
             Assert.StartsWith("[Home]", screen);
@@ -22,7 +22,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J02_Run_ScrollsSpawnsAndRecycles()
+        public void Run_ScrollsSpawnsAndRecycles()
         {
             Run("press ButtonPlay");
             Player.SetInvincible(0);
@@ -40,7 +40,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J03_SteerAndJump()
+        public void SteerAndJump()
         {
             Run("press ButtonPlay", "frames 5");
             var x = Player.transform.position.x;
@@ -75,7 +75,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J04_Eat_RestoresHealthAfterThePickup()
+        public void Eat_RestoresHealthAfterThePickup()
         {
             Run("press ButtonPlay", "frames 2");
             Player.Health = 0.5f;
@@ -89,7 +89,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J05_Coins_AddToTheSavedBalance()
+        public void Coins_AddToTheSavedBalance()
         {
             Run("press ButtonPlay", "frames 2");
             Coin();
@@ -103,7 +103,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J06_GameOver_ShowsResultsAndSavesScores()
+        public void GameOver_ShowsResultsAndSavesScores()
         {
             RunAndHit("ButtonPlay", 60);
             var screen = Show();
@@ -119,7 +119,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J07_Stages_HalfWayMarkerAndBoundaryReward()
+        public void Stages_HalfWayMarkerAndBoundaryReward()
         {
             Run("press ButtonPlay");
             Player.SetInvincible(0);
@@ -139,7 +139,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J08_Enemies_MoveByTheirBehaviours()
+        public void Enemies_MoveByTheirBehaviours()
         {
             // The game's own debug switch lets one run pass every stage (Fixture.Dispose clears it).
             SingletonSO<BRTestSettings>.Instance.playerInvincible = true;
@@ -169,7 +169,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J09_Continue_SpendsTheCostAndResumesInvincible()
+        public void Continue_SpendsTheCostAndResumesInvincible()
         {
             RunAndHit("ButtonPlay", 30);
             Currency.Gain(CurrencyType.COIN, 100);
@@ -181,7 +181,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J10_BackAndRestart()
+        public void BackAndRestart()
         {
             RunAndHit("ButtonPlay", 60);
             var best = Game.yards;
@@ -198,7 +198,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J11_Costumes_BrowseBuySelectAndWear()
+        public void Costumes_BrowseBuySelectAndWear()
         {
             Run("press ButtonPSelect");
             Assert.Contains("Item#1 \"RED\"", Show());
@@ -219,7 +219,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J12_Shop_PacksAdRowAndRemoveAds()
+        public void Shop_PacksAdRowAndRemoveAds()
         {
             Run("press ButtonShop");
             var screen = Show();
@@ -235,7 +235,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J13_Gifts_AnAdGrantsAWeightedGift()
+        public void Gifts_AnAdGrantsAWeightedGift()
         {
             Run("press ButtonShop", "press ButtonGift");
             Assert.InRange(Coins, 50, 345);
@@ -244,7 +244,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J14_DailyChallenges_RunsAdvanceAndPayOnce()
+        public void DailyChallenges_RunsAdvanceAndPayOnce()
         {
             Run("press ButtonDaily");
             var screen = Show();
@@ -265,7 +265,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J15_Trophies_NumberedAndUnlockedInOrder()
+        public void Trophies_NumberedAndUnlockedInOrder()
         {
             Run("press ButtonTrophy");
             var count = TrophyManager.Instance.items.Count;
@@ -282,7 +282,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J16_Settings_TogglesAndLinks()
+        public void Settings_TogglesAndLinks()
         {
             Run("press ButtonSettings", "press ButtonSound", "press ButtonMusic");
             Assert.True(Audio.SoundMuted);
@@ -296,7 +296,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J17_Share_RunAndLinks()
+        public void Share_RunAndLinks()
         {
             RunAndHit("ButtonPlay", 60);
             var printed = Output(() => Run("press ButtonShare", "press ButtonFacebook", "press ButtonTwitter"));
@@ -306,7 +306,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J18_Quit_EscapeOpensTheDialog()
+        public void Quit_EscapeOpensTheDialog()
         {
             Run("key escape");
             Assert.StartsWith("[dialog Quit]", Show());
@@ -318,7 +318,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J19_Language_SwitchesEveryText()
+        public void Language_SwitchesEveryText()
         {
             Run("press ButtonSettings", "press Language_es");
             Assert.Equal("es", Localisation.CurrentLanguage);
@@ -331,7 +331,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J20_SavedState_SurvivesARestart()
+        public void SavedState_SurvivesARestart()
         {
             Currency.Gain(CurrencyType.COIN, 1300);
             Assert.True(CostumeManager.Instance.Unlock("GREEN"));
@@ -361,9 +361,9 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J21_MusicAndSound_TracksInTurnMuffledAndNamedSounds()
+        public void MusicAndSound_TracksInTurnMuffledAndNamedSounds()
         {
-            var tracks = new System.Collections.Generic.List<string>();
+            var tracks = new List<string>();
             for (int i = 0; i < 12; i++)
             {
                 var playing = Audio.Instance.musicList.Where(s => s != null && s.isPlaying).Select(s => s.clip.name).LastOrDefault();
@@ -382,7 +382,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void J22_EditorTools_FillTheListsAndAssets()
+        public void EditorTools_FillTheListsAndAssets()
         {
             var manager = BR_ObstacleManager.Instance;
             Assert.NotEmpty(manager.sectionPrefabs);
