@@ -138,7 +138,7 @@ public class BR_ObstacleManager : SYLELIX.SingletonMono<BR_ObstacleManager>
             .Select(o => new BR_SectionDataMechanic() { Mechanic = o })
             .ToList();
         foreach (var item in enumList)
-            CalibrateMecahnic(item, unique: true);
+            CalibrateMechanic(item, unique: true);
 
         // Scored Possible Duplicates
         possibleDuplicates.Clear();
@@ -169,9 +169,9 @@ public class BR_ObstacleManager : SYLELIX.SingletonMono<BR_ObstacleManager>
         sectionsByCoin = GetSections(SectionMechanic.Static).OrderByDescending(o => o.coinCount).ToList();
     }
 
-    void CalibrateMecahnic(SectionMechanic m, bool unique = false)
-    { CalibrateMecahnic(m, () => GetSectionsByMechanic(m), unique); }
-    void CalibrateMecahnic(SectionMechanic m, Func<List<BR_FieldSection>> func, bool unique = false)
+    void CalibrateMechanic(SectionMechanic m, bool unique = false)
+    { CalibrateMechanic(m, () => GetSectionsByMechanic(m), unique); }
+    void CalibrateMechanic(SectionMechanic m, Func<List<BR_FieldSection>> func, bool unique = false)
     {
         // Assumes sectionsByMechanic already holds an entry for m; GetData returns null otherwise.
         BR_SectionDataMechanic data = GetData(m);
