@@ -72,9 +72,4 @@ public static class PYUtil
         if (list == null || list.Count == 0) return default(T);
         return list[UnityEngine.Random.Range(0, list.Count)];
     }
-
-    public static T[] GetComponents<T>(GameObject go)
-    {
-        return go.GetComponents<T>();
-    }
 }
