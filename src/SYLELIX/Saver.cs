@@ -17,8 +17,7 @@ namespace SYLELIX
 		public static T Get<T>(string key)
 		{
 			if (!PlayerPrefs.HasKey(key)) return default(T);
-			var text = PlayerPrefs.GetString(key);
-			return text.Parse<T>();
+			return PlayerPrefs.GetString(key).Parse<T>();
 		}
 
 		public static void Set<T>(string key, T value)
